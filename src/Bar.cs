@@ -1,0 +1,17 @@
+public sealed partial class Bar
+{
+    public string Label;
+    public double Value;
+    /// <summary>
+    /// Picks the fill and border brushes when the bar is drawn; a style with no matching brush
+    /// leaves the bar unfilled.
+    /// </summary>
+    public Bar.BarStyle Kind;
+
+    public Bar(string naziv, double vrijednost, Bar.BarStyle stupacBoja)
+    {
+        this.Label = naziv;
+        this.Value = vrijednost;
+        this.Kind = stupacBoja;
+    }
+}

@@ -1,0 +1,80 @@
+using System;
+using System.Collections;
+using System.ComponentModel;
+using System.Windows.Controls;
+
+namespace WpfResultsViewModel
+{
+    class DeviceGridSorting : IComparer
+    {
+        public DeviceGridSorting(System.Windows.Controls.DataGridColumn column)
+        {
+            column.SortDirection = ((string)column.Header == "название") ?
+                        (column.SortDirection == ListSortDirection.Ascending ? ListSortDirection.Descending : ListSortDirection.Ascending) :
+                        (column.SortDirection == ListSortDirection.Descending ? ListSortDirection.Ascending : ListSortDirection.Descending);
+            int dir = column.SortDirection == ListSortDirection.Ascending ? 1 : -1;
+            switch ((string)column.Header)
+            {
+                case "название":
+                    myCompare = (a, b) => {
+                        var x = (IstraReportGenerator.ReportRow)a.Tag;
+                        var y = (IstraReportGenerator.ReportRow)b.Tag;
+                        return x.Group != y.Group ? x.Group.CompareTo(y.Group) * dir : y.Values[0].CompareTo(x.Values[0]);
+                    };
+                    break;
+                case "технологией":
+                    myCompare = (a, b) => {
+                        var x = (IstraReportGenerator.ReportRow)a.Tag;
+                        var y = (IstraReportGenerator.ReportRow)b.Tag;
+                        return x.Values[2].CompareTo(y.Values[2]) * dir;
+                    };
+                    break;
+                case "задержками":
+                    myCompare = (a, b) => {
+                        var x = (IstraReportGenerator.ReportRow)a.Tag;
+                        var y = (IstraReportGenerator.ReportRow)b.Tag;
+                        return x.Values[3].CompareTo(y.Values[3]) * dir;
+                    };
+                    break;
+                case "вагонами":
+                    myCompare = (a, b) => {
+                        var x = (IstraReportGenerator.ReportRow)a.Tag;
+                        var y = (IstraReportGenerator.ReportRow)b.Tag;
+                        return x.Values[1].CompareTo(y.Values[1]) * dir;
+                    };
+                    break;
+                case "в целом":
+                    myCompare = (a, b) => {
+                        var x = (IstraReportGenerator.ReportRow)a.Tag;
+                        var y = (IstraReportGenerator.ReportRow)b.Tag;
+                        return x.Values[0].CompareTo(y.Values[0]) * dir;
+                    };
+                    break;
+                case "задержка из-за":
+                    myCompare = (a, b) => {
+                        double x = (a.Tag2 != null) ? ((IstraReportGenerator.ReportRow)a.Tag2).Values[0] + ((IstraReportGenerator.ReportRow)a.Tag2).Values[2] : 0;
+                        double y = (b.Tag2 != null) ? ((IstraReportGenerator.ReportRow)b.Tag2).Values[0] + ((IstraReportGenerator.ReportRow)b.Tag2).Values[2] : 0;
+                        return x.CompareTo(y) * dir;
+                    };
+                    break;
+                case "загрузка":
+                    myCompare = (a, b) => {
+                        var x = (IstraReportGenerator.ReportRow)a.Tag;
+                        var y = (IstraReportGenerator.ReportRow)b.Tag;
+                        return x.Values[0].CompareTo(y.Values[0]) * dir;
+                    };
+                    break;
+            }
+        }
+
+
+        public int Compare(object x, object y)
+        {
+            return myCompare((ResourceLoadTableRow)x, (ResourceLoadTableRow)y);
+        }
+
+
+        public delegate int TwoArgDelegate(ResourceLoadTableRow arg1, ResourceLoadTableRow arg2);
+        TwoArgDelegate myCompare;
+    }
+}
