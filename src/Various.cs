@@ -6,6 +6,12 @@ internal sealed class EmptyHolder
     public EmptyHolder()
     {
     }
+
+    /// <summary>Minutes as hours and minutes, the way the run tables show them.</summary>
+    public static string GetMinutesByDouble(double minutes)
+    {
+        return WpfResultsViewModel.ValueToStringConverter.DoubleToHourMinuteWideString(minutes);
+    }
 }
 
 internal sealed partial class BusyCursorScope : IDisposable

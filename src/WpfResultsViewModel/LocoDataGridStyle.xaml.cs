@@ -16,7 +16,7 @@ namespace WpfResultsViewModel
 
             // The cast requires the items source's default view to be a ListCollectionView.
             var collectionView = (ListCollectionView)CollectionViewSource.GetDefaultView(grid.ItemsSource);
-            collectionView.CustomSort = new LocoLoadSortComparer(e.Column);
+            collectionView.CustomSort = new LocoDataGridSorting(e.Column);
             // Marking it handled keeps the grid's built-in sort from replacing this order.
             e.Handled = true;
         }

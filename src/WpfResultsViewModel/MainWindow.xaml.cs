@@ -16,7 +16,6 @@ using System.Windows.Input;
 using WpfResultsViewModel;
 using WpfReportMaker.Logic;
 using Additionals;
-using IstraReportGenerator;
 
 namespace WpfResultsViewModel
 {
@@ -64,7 +63,7 @@ namespace WpfResultsViewModel
         /// <summary>Шаблон имени файла с отчётом по прогону.</summary>
         readonly string runReportFileTemplate = Properties.Resources.RunInfoFileNameStart;
         /// <summary>Шаблон имени файла с расширенным отчётом по прогону.</summary>
-        readonly string runFullReportFileTemplate = Properties.Resources.RunInfoFileNameStart;
+        readonly string runFullReportFileTemplate = Properties.Resources.RunFullInfoFileNameStart;
 		/// <summary>Статус обработчика.</summary>
 		frmStatus handlerStatus = null;
         /// <summary>Папка с результатами.</summary>
@@ -640,16 +639,16 @@ namespace WpfResultsViewModel
             {
                 // If the cached file is missing or from another build, the chooser defaults to
                 // building. Otherwise it defaults to opening the cached file.
-                chooser.SetDefault(false);
+                chooser.ApplyOptionState(false);
             }
             else
             {
-                chooser.SetDefault(true);
+                chooser.ApplyOptionState(true);
             }
 
 			chooser.ShowDialog();
 
-			if (!chooser.applied) return;
+			if (!chooser.Confirmed) return;
 
 			if (chooser.buildReport.IsChecked == true)
 			{

@@ -24,13 +24,13 @@ namespace WpfResultsViewModel
         {
             if (b == true)
             {
-                this.PrimaryOptionRadio.IsEnabled = true;
-                this.PrimaryOptionRadio.IsChecked = true;
+                this.openReport.IsEnabled = true;
+                this.openReport.IsChecked = true;
             }
             else
             {
-                this.PrimaryOptionRadio.IsEnabled = false;
-                this.SecondaryOptionRadio.IsChecked = true;
+                this.openReport.IsEnabled = false;
+                this.buildReport.IsChecked = true;
             }
         }
 

@@ -18,7 +18,7 @@ namespace WpfResultsViewModel
             // Throws InvalidCastException unless the default view is a ListCollectionView.
             ListCollectionView lcv = (ListCollectionView)CollectionViewSource.GetDefaultView(thisGrid.ItemsSource);
 
-            WeakPointsAltSortComparer cs = new WeakPointsAltSortComparer(e.Column);
+            StructureGridSorting cs = new StructureGridSorting(e.Column);
             lcv.CustomSort = cs;
             // Handled stops the grid applying its own SortDescriptions over the custom comparer.
             e.Handled = true;

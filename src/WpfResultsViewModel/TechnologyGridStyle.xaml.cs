@@ -19,7 +19,7 @@ namespace WpfResultsViewModel
             // The cast fails unless the items' default view is a ListCollectionView.
             ListCollectionView lcv = (ListCollectionView)CollectionViewSource.GetDefaultView(thisGrid.ItemsSource);
 
-            WeakPointsSortComparer cs = new WeakPointsSortComparer(e.Column);
+            TechnologyGridSorting cs = new TechnologyGridSorting(e.Column);
             lcv.CustomSort = cs;
             // Without Handled, the grid's built-in sort would run as well as this comparer.
             e.Handled = true;

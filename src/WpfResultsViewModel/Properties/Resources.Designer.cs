@@ -46,5 +46,806 @@ namespace WpfResultsViewModel.Properties {
                 resourceCulture = value;
             }
         }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Среднее по всем прогонам.
+        /// </summary>
+        internal static string AllIntervals {
+            get {
+                return ResourceManager.GetString("AllIntervals", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Все обобщённые подсистемы технологии.
+        /// </summary>
+        internal static string AllSubsystems {
+            get {
+                return ResourceManager.GetString("AllSubsystems", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Прибытие.
+        /// </summary>
+        internal static string Arrivals {
+            get {
+                return ResourceManager.GetString("Arrivals", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to \.
+        /// </summary>
+        internal static string BackSlash {
+            get {
+                return ResourceManager.GetString("BackSlash", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to неудачным.
+        /// </summary>
+        internal static string Bad {
+            get {
+                return ResourceManager.GetString("Bad", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to BuildTime.
+        /// </summary>
+        internal static string BuildTime {
+            get {
+                return ResourceManager.GetString("BuildTime", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to ".
+        /// </summary>
+        internal static string CommandStringSeparator {
+            get {
+                return ResourceManager.GetString("CommandStringSeparator", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to " /show.
+        /// </summary>
+        internal static string CommandStringSeparator2 {
+            get {
+                return ResourceManager.GetString("CommandStringSeparator2", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to \settings.cfg.
+        /// </summary>
+        internal static string ConfigurationFileName {
+            get {
+                return ResourceManager.GetString("ConfigurationFileName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Отправление.
+        /// </summary>
+        internal static string Departures {
+            get {
+                return ResourceManager.GetString("Departures", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Файл результатов не создан..
+        /// </summary>
+        internal static string EmptyFile {
+            get {
+                return ResourceManager.GetString("EmptyFile", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to end.
+        /// </summary>
+        internal static string EndInterval {
+            get {
+                return ResourceManager.GetString("EndInterval", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to ч; задержано поездов:.
+        /// </summary>
+        internal static string EndWithTimeText {
+            get {
+                return ResourceManager.GetString("EndWithTimeText", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Ошибка.
+        /// </summary>
+        internal static string Error {
+            get {
+                return ResourceManager.GetString("Error", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to »..
+        /// </summary>
+        internal static string ErrorLastSymbols {
+            get {
+                return ResourceManager.GetString("ErrorLastSymbols", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Times New Roman.
+        /// </summary>
+        internal static string FamilyName {
+            get {
+                return ResourceManager.GetString("FamilyName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Не найден файл «.
+        /// </summary>
+        internal static string FileNotFound {
+            get {
+                return ResourceManager.GetString("FileNotFound", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Не найдены файлы прогонов в папке.
+        /// </summary>
+        internal static string FilesNotFound {
+            get {
+                return ResourceManager.GetString("FilesNotFound", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to folder.
+        /// </summary>
+        internal static string FolderParameterName {
+            get {
+                return ResourceManager.GetString("FolderParameterName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to удачным.
+        /// </summary>
+        internal static string Good {
+            get {
+                return ResourceManager.GetString("Good", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to .grf.
+        /// </summary>
+        internal static string GraphInfoExtension {
+            get {
+                return ResourceManager.GetString("GraphInfoExtension", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to GraphReportMaker.exe.
+        /// </summary>
+        internal static string GraphReportMaker {
+            get {
+                return ResourceManager.GetString("GraphReportMaker", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Красным выделена доля фактического простоя, оранжевым — доля задержек..
+        /// </summary>
+        internal static string HighlightDescription {
+            get {
+                return ResourceManager.GetString("HighlightDescription", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Не найдена папка.
+        /// </summary>
+        internal static string IncorrectFolder {
+            get {
+                return ResourceManager.GetString("IncorrectFolder", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Подсистема инфраструктуры.
+        /// </summary>
+        internal static string InfrastructureSubsystem {
+            get {
+                return ResourceManager.GetString("InfrastructureSubsystem", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Узкие места инфраструктуры.
+        /// </summary>
+        internal static string InfrastructureWeakPoints {
+            get {
+                return ResourceManager.GetString("InfrastructureWeakPoints", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Прогон №.
+        /// </summary>
+        internal static string IntervalWithNumber {
+            get {
+                return ResourceManager.GetString("IntervalWithNumber", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Загрузка локомотивов.
+        /// </summary>
+        internal static string LocomotiveAndPersonalLoad {
+            get {
+                return ResourceManager.GetString("LocomotiveAndPersonalLoad", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Загрузка локомотивов по операциям.
+        /// </summary>
+        internal static string LocomotiveLoadExtendReportName {
+            get {
+                return ResourceManager.GetString("LocomotiveLoadExtendReportName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to — загрузка локомотивов по операциям.
+        /// </summary>
+        internal static string LocomotiveLoadExtendReportText {
+            get {
+                return ResourceManager.GetString("LocomotiveLoadExtendReportText", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Загрузка локомотивов по операциям.
+        /// </summary>
+        internal static string LocomotiveLoadExtendText {
+            get {
+                return ResourceManager.GetString("LocomotiveLoadExtendText", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Загрузка локомотивов.
+        /// </summary>
+        internal static string LocomotiveLoadReport {
+            get {
+                return ResourceManager.GetString("LocomotiveLoadReport", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Загрузка локомотивов.
+        /// </summary>
+        internal static string LocomotiveLoadReportName {
+            get {
+                return ResourceManager.GetString("LocomotiveLoadReportName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to — загрузка локомотивов.
+        /// </summary>
+        internal static string LocomotiveLoadReportText {
+            get {
+                return ResourceManager.GetString("LocomotiveLoadReportText", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Погрузка и выгрузка.
+        /// </summary>
+        internal static string LocomotiveUtilization {
+            get {
+                return ResourceManager.GetString("LocomotiveUtilization", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Простой вагонов по паркам.
+        /// </summary>
+        internal static string LocomotiveUtilization2 {
+            get {
+                return ResourceManager.GetString("LocomotiveUtilization2", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to ; файл прогона:.
+        /// </summary>
+        internal static string OrdinalNumberIsText {
+            get {
+                return ResourceManager.GetString("OrdinalNumberIsText", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Прочие данные.
+        /// </summary>
+        internal static string OtherData {
+            get {
+                return ResourceManager.GetString("OtherData", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to 1.
+        /// </summary>
+        internal static string PagePrefix {
+            get {
+                return ResourceManager.GetString("PagePrefix", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Простой вагонов по подразделениям.
+        /// </summary>
+        internal static string ProcessingDescription {
+            get {
+                return ResourceManager.GetString("ProcessingDescription", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to :.
+        /// </summary>
+        internal static string QuotationMarksForReports {
+            get {
+                return ResourceManager.GetString("QuotationMarksForReports", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Отчёт.
+        /// </summary>
+        internal static string Report {
+            get {
+                return ResourceManager.GetString("Report", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to ReportMaker.exe.
+        /// </summary>
+        internal static string ReportMakerName {
+            get {
+                return ResourceManager.GetString("ReportMakerName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to ReportSettings.
+        /// </summary>
+        internal static string ReportSettings {
+            get {
+                return ResourceManager.GetString("ReportSettings", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to {N}.
+        /// </summary>
+        internal static string ReportSettingsBaseFileName {
+            get {
+                return ResourceManager.GetString("ReportSettingsBaseFileName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Отчёты сформированы.
+        /// </summary>
+        internal static string Reports {
+            get {
+                return ResourceManager.GetString("Reports", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Обработка результатов прогонов.
+        /// </summary>
+        internal static string ReportsHandling {
+            get {
+                return ResourceManager.GetString("ReportsHandling", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to reports.run.
+        /// </summary>
+        internal static string ReportsRunFileName {
+            get {
+                return ResourceManager.GetString("ReportsRunFileName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Загрузка ресурсов (подробно).
+        /// </summary>
+        internal static string ResourceLoadReport {
+            get {
+                return ResourceManager.GetString("ResourceLoadReport", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Загрузка ресурсов.
+        /// </summary>
+        internal static string ResourceLoadReportName {
+            get {
+                return ResourceManager.GetString("ResourceLoadReportName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to — загрузка ресурсов.
+        /// </summary>
+        internal static string ResourceLoadReportText {
+            get {
+                return ResourceManager.GetString("ResourceLoadReportText", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Загрузка ресурсов.
+        /// </summary>
+        internal static string ResourceLoadReportText2 {
+            get {
+                return ResourceManager.GetString("ResourceLoadReportText2", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to — загрузка ресурсов (подробно).
+        /// </summary>
+        internal static string ResourceLoadReportText3 {
+            get {
+                return ResourceManager.GetString("ResourceLoadReportText3", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Поездная работа.
+        /// </summary>
+        internal static string ResourceUtilization {
+            get {
+                return ResourceManager.GetString("ResourceUtilization", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Результаты моделирования.
+        /// </summary>
+        internal static string ResultTable {
+            get {
+                return ResourceManager.GetString("ResultTable", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to \results.rsl.
+        /// </summary>
+        internal static string ResultsFolderName {
+            get {
+                return ResourceManager.GetString("ResultsFolderName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Описание прогона.
+        /// </summary>
+        internal static string RunDescription {
+            get {
+                return ResourceManager.GetString("RunDescription", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to runfull{N}.rpc.
+        /// </summary>
+        internal static string RunFullInfoFileNameStart {
+            get {
+                return ResourceManager.GetString("RunFullInfoFileNameStart", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to run{N}.rpc.
+        /// </summary>
+        internal static string RunInfoFileNameStart {
+            get {
+                return ResourceManager.GetString("RunInfoFileNameStart", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Прогон признан.
+        /// </summary>
+        internal static string RunIs {
+            get {
+                return ResourceManager.GetString("RunIs", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to по числу задержанных поездов..
+        /// </summary>
+        internal static string RunIs2 {
+            get {
+                return ResourceManager.GetString("RunIs2", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Отчёт по прогону.
+        /// </summary>
+        internal static string RunReport {
+            get {
+                return ResourceManager.GetString("RunReport", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to start.
+        /// </summary>
+        internal static string StartInterval {
+            get {
+                return ResourceManager.GetString("StartInterval", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to : простой станции.
+        /// </summary>
+        internal static string StartWithTime {
+            get {
+                return ResourceManager.GetString("StartWithTime", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Формирование и расформирование.
+        /// </summary>
+        internal static string StationDowntimes {
+            get {
+                return ResourceManager.GetString("StationDowntimes", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to — узкие места инфраструктуры по подсистемам.
+        /// </summary>
+        internal static string StructureExtendedText {
+            get {
+                return ResourceManager.GetString("StructureExtendedText", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Узкие места инфраструктуры по подсистемам.
+        /// </summary>
+        internal static string StructureExtendedWeakPointsReport {
+            get {
+                return ResourceManager.GetString("StructureExtendedWeakPointsReport", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Узкие места инфраструктуры (подробно).
+        /// </summary>
+        internal static string StructureWeakPointsExtendReport {
+            get {
+                return ResourceManager.GetString("StructureWeakPointsExtendReport", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to — узкие места инфраструктуры (подробно).
+        /// </summary>
+        internal static string StructureWeakPointsExtendText {
+            get {
+                return ResourceManager.GetString("StructureWeakPointsExtendText", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Узкие места инфраструктуры.
+        /// </summary>
+        internal static string StructureWeakPointsReport {
+            get {
+                return ResourceManager.GetString("StructureWeakPointsReport", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to — узкие места инфраструктуры.
+        /// </summary>
+        internal static string StructureWeakPointsText {
+            get {
+                return ResourceManager.GetString("StructureWeakPointsText", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Узкие места инфраструктуры.
+        /// </summary>
+        internal static string SubsystemInfrastructure {
+            get {
+                return ResourceManager.GetString("SubsystemInfrastructure", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Узкие места инфраструктуры (подробно).
+        /// </summary>
+        internal static string SubsystemInfrastructure2 {
+            get {
+                return ResourceManager.GetString("SubsystemInfrastructure2", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Узкие места инфраструктуры по подсистемам.
+        /// </summary>
+        internal static string SubsystemInfrastructure3 {
+            get {
+                return ResourceManager.GetString("SubsystemInfrastructure3", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Обобщённая подсистема технологии.
+        /// </summary>
+        internal static string SubsystemTechnology {
+            get {
+                return ResourceManager.GetString("SubsystemTechnology", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Подсистема технологии.
+        /// </summary>
+        internal static string SubsystemTechnology2 {
+            get {
+                return ResourceManager.GetString("SubsystemTechnology2", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Узкие места техпроцесса по подсистемам.
+        /// </summary>
+        internal static string TechProccessExtendedWeakPointsReportName {
+            get {
+                return ResourceManager.GetString("TechProccessExtendedWeakPointsReportName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to \techprocess.tpr.
+        /// </summary>
+        internal static string TechProcessFileName {
+            get {
+                return ResourceManager.GetString("TechProcessFileName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Узкие места техпроцесса.
+        /// </summary>
+        internal static string TechProcessWeakPoints {
+            get {
+                return ResourceManager.GetString("TechProcessWeakPoints", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Узкие места техпроцесса.
+        /// </summary>
+        internal static string TechnologyWeakPoints {
+            get {
+                return ResourceManager.GetString("TechnologyWeakPoints", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Узкие места техпроцесса по подсистемам.
+        /// </summary>
+        internal static string TechnologyWeakPoints2 {
+            get {
+                return ResourceManager.GetString("TechnologyWeakPoints2", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Узкие места техпроцесса.
+        /// </summary>
+        internal static string TechnologyWeakPointsReport {
+            get {
+                return ResourceManager.GetString("TechnologyWeakPointsReport", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to — узкие места техпроцесса.
+        /// </summary>
+        internal static string TechnologyWeakPointsText {
+            get {
+                return ResourceManager.GetString("TechnologyWeakPointsText", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to — узкие места техпроцесса по подсистемам.
+        /// </summary>
+        internal static string TechnologyWeakPointsText2 {
+            get {
+                return ResourceManager.GetString("TechnologyWeakPointsText2", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Отчёт по прогону.
+        /// </summary>
+        internal static string TestMakerReportName {
+            get {
+                return ResourceManager.GetString("TestMakerReportName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Узкие места обобщённых подсистем.
+        /// </summary>
+        internal static string WeakPsReportName {
+            get {
+                return ResourceManager.GetString("WeakPsReportName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to — узкие места обобщённых подсистем.
+        /// </summary>
+        internal static string WeakPsReportText {
+            get {
+                return ResourceManager.GetString("WeakPsReportText", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to  .
+        /// </summary>
+        internal static string WhitespaceSymbol {
+            get {
+                return ResourceManager.GetString("WhitespaceSymbol", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to .xml.
+        /// </summary>
+        internal static string XmlFileExtension {
+            get {
+                return ResourceManager.GetString("XmlFileExtension", resourceCulture);
+            }
+        }
     }
 }
