@@ -96,10 +96,11 @@ namespace WpfReportMaker.Logic
 
     public class Reports : List<Report>
     {
-        /// <summary>Table rows are written with XmlSerializer, which must know their types.</summary>
+        /// <summary>Table rows are written with XmlSerializer, which must be told their types.</summary>
         public void SaveToXml(XmlNode node, Type[] types)
         {
             XmlDocument document = node.OwnerDocument;
+            XmlSerializer serializer = new XmlSerializer(typeof(object[]), types);
             foreach (Report report in this)
             {
                 XmlElement reportNode = document.CreateElement("Report");
@@ -110,7 +111,7 @@ namespace WpfReportMaker.Logic
                 {
                     XmlElement itemNode = document.CreateElement(item.GetType().Name);
                     itemNode.SetAttribute("Page", item.Page.ToString());
-                    item.Save(itemNode, types);
+                    item.Save(itemNode, serializer);
                     reportNode.AppendChild(itemNode);
                 }
                 node.AppendChild(reportNode);
@@ -120,6 +121,7 @@ namespace WpfReportMaker.Logic
         /// <summary>A table takes the one of the given styles that it was saved with.</summary>
         public void LoadFromXml(XmlNode node, Type[] types, Style[] styles)
         {
+            XmlSerializer serializer = new XmlSerializer(typeof(object[]), types);
             foreach (XmlElement reportNode in node.SelectNodes("Report"))
             {
                 Report report = new Report(reportNode.GetAttribute("Name"));
@@ -128,7 +130,7 @@ namespace WpfReportMaker.Logic
                 foreach (XmlElement itemNode in reportNode.ChildNodes.OfType<XmlElement>())
                 {
                     PageType page = (PageType)Enum.Parse(typeof(PageType), itemNode.GetAttribute("Page"));
-                    report.Items.Add(ReportItem.Load(itemNode, page, types, styles));
+                    report.Items.Add(ReportItem.Load(itemNode, page, serializer, styles));
                 }
                 Add(report);
             }
@@ -147,11 +149,11 @@ namespace WpfReportMaker.Logic.Items
             Page = page;
         }
 
-        internal abstract void Save(XmlElement node, Type[] types);
+        internal abstract void Save(XmlElement node, XmlSerializer serializer);
 
         internal abstract UIElement CreateElement();
 
-        internal static ReportItem Load(XmlElement node, PageType page, Type[] types, Style[] styles)
+        internal static ReportItem Load(XmlElement node, PageType page, XmlSerializer serializer, Style[] styles)
         {
             switch (node.Name)
             {
@@ -180,7 +182,6 @@ namespace WpfReportMaker.Logic.Items
                 default:
                     string styleText = node.GetAttribute("Style");
                     Style style = styles.FirstOrDefault(s => XamlWriter.Save(s) == styleText);
-                    XmlSerializer serializer = new XmlSerializer(typeof(object[]), types);
                     object[] rows = (object[])serializer.Deserialize(new XmlNodeReader(node.FirstChild));
                     return new DataGridItem(page, style, rows);
             }
@@ -208,7 +209,7 @@ namespace WpfReportMaker.Logic.Items
             this.size = size;
         }
 
-        internal override void Save(XmlElement node, Type[] types)
+        internal override void Save(XmlElement node, XmlSerializer serializer)
         {
             node.SetAttribute("Alignment", alignment.ToString());
             node.SetAttribute("Font", font.FontFamily.Source);
@@ -242,7 +243,7 @@ namespace WpfReportMaker.Logic.Items
             this.count = count;
         }
 
-        internal override void Save(XmlElement node, Type[] types)
+        internal override void Save(XmlElement node, XmlSerializer serializer)
         {
             node.SetAttribute("Count", count.ToString());
         }
@@ -254,7 +255,7 @@ namespace WpfReportMaker.Logic.Items
     {
         public NewPage(PageType page) : base(page) { }
 
-        internal override void Save(XmlElement node, Type[] types) { }
+        internal override void Save(XmlElement node, XmlSerializer serializer) { }
 
         internal override UIElement CreateElement() => new Separator { Margin = new Thickness(0, 20, 0, 20) };
     }
@@ -271,7 +272,7 @@ namespace WpfReportMaker.Logic.Items
         }
 
         /// <summary>The image is drawn into a PNG at its own size and kept as base64 text.</summary>
-        internal override void Save(XmlElement node, Type[] types)
+        internal override void Save(XmlElement node, XmlSerializer serializer)
         {
             node.SetAttribute("Alignment", alignment.ToString());
             ImageSource source = image.Source;
@@ -308,14 +309,13 @@ namespace WpfReportMaker.Logic.Items
             this.rows = rows;
         }
 
-        internal override void Save(XmlElement node, Type[] types)
+        internal override void Save(XmlElement node, XmlSerializer serializer)
         {
             node.SetAttribute("Style", style == null ? string.Empty : XamlWriter.Save(style));
+            StringWriter text = new StringWriter();
+            serializer.Serialize(text, rows);
             XmlDocument rowsDocument = new XmlDocument();
-            using (XmlWriter writer = rowsDocument.CreateNavigator().AppendChild())
-            {
-                new XmlSerializer(typeof(object[]), types).Serialize(writer, rows);
-            }
+            rowsDocument.LoadXml(text.ToString());
             node.AppendChild(node.OwnerDocument.ImportNode(rowsDocument.DocumentElement, true));
         }
 
