@@ -237,7 +237,7 @@ namespace WpfReportMaker.Logic.Items
 
         public NewlineItem(PageType page, bool flag) : this(page, 1, flag) { }
 
-        /// <summary>The flag is kept by the caller's call only; this stand-in does not use it.</summary>
+        /// <summary>This stand-in does not use the flag.</summary>
         public NewlineItem(PageType page, int count, bool flag) : base(page)
         {
             this.count = count;
