@@ -87,31 +87,40 @@ namespace IstraReportGenerator
                 {
                     Report sum = average.reports.GetByName(report.Name);
                     if (sum == null) average.reports.Add(sum = new Report { Name = report.Name });
-                    AddAverage(sum, report, runs.Count);
+                    AddValues(sum, report);
                 }
             }
+            foreach (Report sum in average.reports) Divide(sum, runs.Count);
 
             reports = new List<RunReport> { average };
             reports.AddRange(runs);
         }
 
-        /// <summary>Adds each value divided by the run count to the row of the same name and group.</summary>
-        static void AddAverage(Report sum, Report report, int count)
+        /// <summary>Adds each value to the row of the same name and group.</summary>
+        static void AddValues(Report sum, Report report)
         {
             foreach (ReportRow row in report)
             {
                 ReportRow target = sum.Find(r => r.Name == row.Name && r.Group == row.Group);
                 if (target == null) sum.Add(target = new ReportRow { Name = row.Name, Group = row.Group, Text = row.Text, Values = new double[0] });
                 if (target.Values.Length < row.Values.Length) Array.Resize(ref target.Values, row.Values.Length);
-                for (int i = 0; i < row.Values.Length; i++) target.Values[i] += row.Values[i] / count;
+                for (int i = 0; i < row.Values.Length; i++) target.Values[i] += row.Values[i];
             }
 
             foreach (Report additional in report.AdditionalReports)
             {
                 Report target = sum.GetAdditionalReportByName(additional.Name);
                 if (target == null) sum.AdditionalReports.Add(target = new Report { Name = additional.Name });
-                AddAverage(target, additional, count);
+                AddValues(target, additional);
             }
+        }
+
+        /// <summary>Divides each summed value by the run count once, after all runs are added.</summary>
+        static void Divide(Report sum, int count)
+        {
+            foreach (ReportRow row in sum)
+                for (int i = 0; i < row.Values.Length; i++) row.Values[i] /= count;
+            foreach (Report additional in sum.AdditionalReports) Divide(additional, count);
         }
 
         /// <summary>Run files are saved by file name only.</summary>
