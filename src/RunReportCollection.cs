@@ -215,9 +215,9 @@ public sealed class RunReportCollection : List<RunResults>
                     {
                         if (row.Values[0] + row.Values[1] + row.Values[2] != 0)
                         {
-                            // restypeReport is used without a null check here. The lookup is by
-                            // unit name; when no match is found, the last column shows "н/д".
-                            var row2 = restypeReport.GetByName(row.Name);
+                            // The lookup is by unit name; when no match is found, or the run has
+                            // no resource-type report, the last column shows "н/д".
+                            var row2 = restypeReport != null ? restypeReport.GetByName(row.Name) : null;
                             
                             // If the first counted row has values 0 and 2 equal to zero,
                             // allProstoi becomes 0. The ternaries below then give a share of 0
@@ -234,7 +234,7 @@ public sealed class RunReportCollection : List<RunResults>
                                                                                     allProstoi == 0 ? 0 : row.Values[0] / allProstoi * 100,
                                                                                     EmptyHolder.GetMinutesByDouble(row.Values[0]),
                                                                                     EmptyHolder.GetMinutesByDouble(row.Values[0] + row.Values[2]),
-                                                                                    EmptyHolder.GetMinutesByDouble(row.Values[0] / row.Values[1]),
+                                                                                    row.Values[1] == 0 ? "н/д" : EmptyHolder.GetMinutesByDouble(row.Values[0] / row.Values[1]),
                                                                                     row2 != null ? EmptyHolder.GetMinutesByDouble(row2.Values[0]) : "н/д")
                             {
                                 Tag = row,
@@ -406,9 +406,9 @@ public sealed class RunReportCollection : List<RunResults>
             {
                 foreach (var row in subsystemsResourceReport)
                 {
-                    // spotsReport is used without a null check. A missing match leaves the last
+                    // A missing match, or a run without the substructure report, leaves the last
                     // column as "н/д".
-                    var row2 = spotsReport.GetByName(row.Name);
+                    var row2 = spotsReport != null ? spotsReport.GetByName(row.Name) : null;
                     // Minutes converted to a percentage of a 24-hour day and rounded up. For
                     // example, 300 minutes gives 300 / 1440 * 100 ≈ 20.8, which becomes 21.
                     double t1 = Math.Ceiling(row.Values[2] / (24 * 60) * 100);
@@ -547,56 +547,59 @@ public sealed class RunReportCollection : List<RunResults>
 
             #region ТО
 
-            // The "Resources" report is used without a null check; a run lacking it throws here.
+            // A run without the "Resources" report gets no locomotive rows.
             IstraReportGenerator.Report resReport = reportRun.reports.GetByName("Resources");
 
-            IstraReportGenerator.Report resAdditionalReport = null;
-            if (resReport.AdditionalReports.Count > 0)
+            if (resReport != null)
             {
-                resAdditionalReport = resReport.AdditionalReports[0];
-            }
+                IstraReportGenerator.Report resAdditionalReport = null;
+                if (resReport.AdditionalReports.Count > 0)
+                {
+                    resAdditionalReport = resReport.AdditionalReports[0];
+                }
 
-            foreach (var row in resReport)
-            {
-                // The first two values are converted to percentages of a 24-hour day; they are not
-                // rounded, unlike the resource table.
-                var result = new WpfResultsViewModel.LocoLoadTableRow(row.Name,
-                                                                row.Values[1] / (24 * 60) * 100, row.Values[2] / (24 * 60) * 100,
-                                                                0,
-                                                                EmptyHolder.GetMinutesByDouble(row.Values[1]),
-                                                                EmptyHolder.GetMinutesByDouble(row.Values[2]),
-                                                                EmptyHolder.GetMinutesByDouble(row.Values[3]),
-                                                                Math.Round(row.Values[4], 1).ToString())
+                foreach (var row in resReport)
                 {
-                    Tag = row
-                };
-                squad.locoLoadTable.Add(result);
-                // Reset for each locomotive row, so every row's detail shares are relative to its
-                // own first matching detail row.
-                double allSumResRes = -1;
-                if (resAdditionalReport != null)
-                {
-                    foreach (var row2 in resAdditionalReport)
+                    // The first two values are converted to percentages of a 24-hour day; they are not
+                    // rounded, unlike the resource table.
+                    var result = new WpfResultsViewModel.LocoLoadTableRow(row.Name,
+                                                                    row.Values[1] / (24 * 60) * 100, row.Values[2] / (24 * 60) * 100,
+                                                                    0,
+                                                                    EmptyHolder.GetMinutesByDouble(row.Values[1]),
+                                                                    EmptyHolder.GetMinutesByDouble(row.Values[2]),
+                                                                    EmptyHolder.GetMinutesByDouble(row.Values[3]),
+                                                                    Math.Round(row.Values[4], 1).ToString())
                     {
-                        // Detail rows are linked by parsing Group as a number and comparing it to
-                        // values 0 of the parent. A non-numeric Group throws FormatException.
-                        if (row.Values[0] == double.Parse(row2.Group) &&
-                            row2.Values[0] + row2.Values[1] != 0)
+                        Tag = row
+                    };
+                    squad.locoLoadTable.Add(result);
+                    // Reset for each locomotive row, so every row's detail shares are relative to its
+                    // own first matching detail row.
+                    double allSumResRes = -1;
+                    if (resAdditionalReport != null)
+                    {
+                        foreach (var row2 in resAdditionalReport)
                         {
-                            if (allSumResRes == -1)
+                            // Detail rows are linked by parsing Group as a number and comparing it to
+                            // values 0 of the parent. A non-numeric Group throws FormatException.
+                            if (row.Values[0] == double.Parse(row2.Group) &&
+                                row2.Values[0] + row2.Values[1] != 0)
                             {
-                                allSumResRes = (row2.Values[0] + row2.Values[1]);
+                                if (allSumResRes == -1)
+                                {
+                                    allSumResRes = (row2.Values[0] + row2.Values[1]);
+                                }
+                                var result2 = new WpfResultsViewModel.LocoLoadAdditionalTableRow(row2.Name,
+                                            allSumResRes == 0 ? 0 : row2.Values[0] / allSumResRes * 100,
+                                            allSumResRes == 0 ? 0 : row2.Values[1] / allSumResRes * 100,
+                                            0,
+                                            EmptyHolder.GetMinutesByDouble(row2.Values[0]),
+                                            EmptyHolder.GetMinutesByDouble(row2.Values[1]))
+                                {
+                                    Tag = row2
+                                };
+                                result.additionalRows.Add(result2);
                             }
-                            var result2 = new WpfResultsViewModel.LocoLoadAdditionalTableRow(row2.Name,
-                                        allSumResRes == 0 ? 0 : row2.Values[0] / allSumResRes * 100,
-                                        allSumResRes == 0 ? 0 : row2.Values[1] / allSumResRes * 100,
-                                        0,
-                                        EmptyHolder.GetMinutesByDouble(row2.Values[0]),
-                                        EmptyHolder.GetMinutesByDouble(row2.Values[1]))
-                            {
-                                Tag = row2
-                            };
-                            result.additionalRows.Add(result2);
                         }
                     }
                 }
@@ -746,9 +749,9 @@ public sealed class RunReportCollection : List<RunResults>
 
                 foreach (var row in operReport)
                 {
-                    // Only 23 hours are filled (i from 4 to 26): hour slot 23 always stays 0.
-                    // Delays use values 4 to 26 and counts use values 28 to 50.
-                    for (int i = 4; i < 27; i++)
+                    // All 24 hours are filled: delays use values 4 to 27 and counts use values
+                    // 28 to 51.
+                    for (int i = 4; i < 28; i++)
                     {
                         gor1.h[i - 4] += row.Values[i];
                         gor2.h[i - 4] += row.Values[i + 24];
