@@ -147,10 +147,10 @@ namespace WpfResultsViewModel
 			get
 			{
 				// By default the path is built from the executable's folder. A folder startup
-				// argument replaces it completely.
+				// argument takes that folder's place.
 				string directory = System.IO.Path.GetDirectoryName(Process.GetCurrentProcess().MainModule.FileName) + Properties.Resources.ResultsFolderName;
 
-				if (App.StartupArguments.ContainsKey(Properties.Resources.FolderParameterName)) directory = App.StartupArguments[Properties.Resources.FolderParameterName];
+				if (App.StartupArguments.ContainsKey(Properties.Resources.FolderParameterName)) directory = App.StartupArguments[Properties.Resources.FolderParameterName] + Properties.Resources.ResultsFolderName;
 
 				Console.WriteLine(directory);
 
