@@ -204,11 +204,9 @@ namespace WpfResultsViewModel
                         //загрузка структуры
 
                         var weakPointReport = run.reports.GetByName("\"Узкие места\" структуры");
-                        // GetAdditionalReportByName is called on weakPointReport before the null
-                        // check below, so a missing structure report fails here rather than being
-                        // skipped.
-                        var structAdditionalReport = weakPointReport.GetAdditionalReportByName(
-                            "\"Узкие места\" структуры по операциям");
+                        // A missing structure report is skipped, together with its additional one.
+                        var structAdditionalReport = weakPointReport != null ? weakPointReport.GetAdditionalReportByName(
+                            "\"Узкие места\" структуры по операциям") : null;
 
                         if (weakPointReport != null)
                         {
@@ -217,7 +215,7 @@ namespace WpfResultsViewModel
                             {
                                 if (row.Group == "unknown") continue;
                                 if (row.Values[0] + row.Values[1] + row.Values[2] == 0) continue;
-                                ReportRow ld = resourceLoadsRow.GetByName(row.Name);
+                                ReportRow ld = resourceLoadsRow != null ? resourceLoadsRow.GetByName(row.Name) : null;
 
                                 // count is fixed from the first row that passes the filters, so
                                 // all percentages are relative to that first row: if it has 30 +
@@ -278,8 +276,8 @@ namespace WpfResultsViewModel
                             // This reads the additional report from the structure bottleneck
                             // report, not from the technology one; the rows are then matched to
                             // technology rows by Group equal to the row name.
-                            var techAdditionalReport = weakPointTechReport.GetAdditionalReportByName(
-                                "\"Узкие места\" технологии по элементам");
+                            var techAdditionalReport = weakPointTechReport != null ? weakPointTechReport.GetAdditionalReportByName(
+                                "\"Узкие места\" технологии по элементам") : null;
 
                             if (techWeighReport != null)
                             {
@@ -380,10 +378,9 @@ namespace WpfResultsViewModel
                                 {
                                     foreach (var row in loadReport)
                                     {
-                                        // weakStructReport is dereferenced without a null check; a
-                                        // missing structure bottleneck report throws here when the
-                                        // load report has rows.
-                                        ReportRow weakRow = weakStructReport.GetByName(row.Name);
+                                        // Without the structure bottleneck report the last column
+                                        // shows "X".
+                                        ReportRow weakRow = weakStructReport != null ? weakStructReport.GetByName(row.Name) : null;
 
                                         // Values are minutes and 1440 is the minutes in a day, so
                                         // this is the share of a day in percent, rounded up: 100
@@ -525,12 +522,11 @@ namespace WpfResultsViewModel
                                 {
                                     //занятость локомотивов
                                     var locoReport = run.reports.GetByName("Занятость локомотивов");
+                                    if (locoReport != null)
                                     {
                                         Report locoRowsReport = null;
                                         // Only the first additional report of the locomotive
-                                        // report is used for the per-locomotive breakdown; the
-                                        // locomotive report itself is dereferenced without a null
-                                        // check.
+                                        // report is used for the per-locomotive breakdown.
                                         if (locoReport.AdditionalReports.Count > 0) locoRowsReport = locoReport.AdditionalReports[0];
 
                                         foreach (var locorow in locoReport)
@@ -690,11 +686,10 @@ namespace WpfResultsViewModel
 
                                                         foreach (var raw in weakTechReport)
                                                         {
-                                                            // The loop runs i from 4 to 26, so only 23 hours are
-                                                            // filled and hour 23 stays zero; delays sit at
-                                                            // Values[4..] and operation counts 24 positions
-                                                            // later.
-                                                            for (int i = 4; i < 27; i++)
+                                                            // The loop runs i from 4 to 27, one per hour;
+                                                            // delays sit at Values[4..] and operation counts
+                                                            // 24 positions later.
+                                                            for (int i = 4; i < 28; i++)
                                                             {
                                                                 row.h[i - 4] += raw.Values[i];
                                                                 row2.h[i - 4] += raw.Values[i + 24];
