@@ -122,9 +122,8 @@ internal sealed class WeakPointsSortComparer : IComparer
 
     public WeakPointsSortComparer(DataGridColumn column)
     {
-        // This direction check tests "Stanica A", a header this comparer never matches below, so
-        // here every column, "Dionica" included, starts descending.
-        if ((string)column.Header == "Stanica A")
+        // "Dionica" starts ascending on first click; the other columns start descending.
+        if ((string)column.Header == "Dionica")
             column.SortDirection = (column.SortDirection == System.ComponentModel.ListSortDirection.Ascending) ? System.ComponentModel.ListSortDirection.Descending : System.ComponentModel.ListSortDirection.Ascending;
         else
             column.SortDirection = (column.SortDirection == System.ComponentModel.ListSortDirection.Descending) ? System.ComponentModel.ListSortDirection.Ascending : System.ComponentModel.ListSortDirection.Descending;

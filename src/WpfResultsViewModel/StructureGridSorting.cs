@@ -9,7 +9,7 @@ namespace WpfResultsViewModel
     {
         public StructureGridSorting(System.Windows.Controls.DataGridColumn column)
         {
-            column.SortDirection = ((string)column.Header == "название") ?
+            column.SortDirection = ((string)column.Header == "элемент") ?
                         (column.SortDirection == ListSortDirection.Ascending ? ListSortDirection.Descending : ListSortDirection.Ascending) :
                         (column.SortDirection == ListSortDirection.Descending ? ListSortDirection.Ascending : ListSortDirection.Descending);
             int dir = column.SortDirection == ListSortDirection.Ascending ? 1 : -1;

@@ -19,9 +19,9 @@ namespace WpfResultsViewModel
         public TechnologyGridSorting(DataGridColumn column)
         {
             {
-                // Each click flips the direction. If no direction is set yet, "название" starts
+                // Each click flips the direction. If no direction is set yet, "операция" starts
                 // ascending and every other column starts descending.
-                if ((string)column.Header == "название")
+                if ((string)column.Header == "операция")
                     column.SortDirection = column.SortDirection == ListSortDirection.Ascending
                                                ? ListSortDirection.Descending
                                                : ListSortDirection.Ascending;
