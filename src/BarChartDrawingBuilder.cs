@@ -60,8 +60,8 @@ internal sealed class BarChartDrawingBuilder
     private void DrawBackground()
     {
         GeometryDrawing background = new GeometryDrawing();
-        // The rectangle has no Rect set, so it is empty and adds no size to the drawing.
-        background.Geometry = new RectangleGeometry();
+        // The rectangle covers the whole picture, so BackgroundColor fills all of it.
+        background.Geometry = new RectangleGeometry(new Rect(0.0, 0.0, TotalWidth(), TotalHeight()));
         background.Brush = new SolidColorBrush(BackgroundColor);
         drawing.Children.Add(background);
     }
@@ -164,8 +164,8 @@ internal sealed class BarChartDrawingBuilder
         drawing.Children.Add(part);
 
         // MaxValue is never 0 because BuildChart turns 0 into 1. Values above MaxValue draw past
-        // the bar area, and a negative value makes the Rect constructor throw.
-        double barLength = barAreaWidth * (bar.Value / MaxValue);
+        // the bar area, and a negative value draws no bar, as the scale starts at zero.
+        double barLength = barAreaWidth * (System.Math.Max(bar.Value, 0.0) / MaxValue);
         text = new FormattedText(bar.Value.ToString(), CultureInfo.InvariantCulture, FlowDirection.LeftToRight, new Typeface(StringDecoder.LookupString(848286799)), ValueFontSize, Brushes.Black);
         textGeometry = text.BuildGeometry(new Point(axisX + BarOffset + barLength + ValueGap, top + (RowHeight - text.Height) / 2.0));
         part = new GeometryDrawing(Brushes.Black, null, textGeometry);
@@ -194,17 +194,16 @@ internal sealed class BarChartDrawingBuilder
 
     private void DrawBars()
     {
+        maxValueTextWidth = 0.0;
         for (int index = 0; index < series.Count; index++)
         {
             // The widest value label is measured first so the bar area can leave room for the text
-            // after the longest bar. maxValueTextWidth is never reset, so a later call on the same
-            // builder keeps the old width.
+            // after the longest bar.
             FormattedText text = new FormattedText(series[index].Value.ToString(), CultureInfo.InvariantCulture, FlowDirection.LeftToRight, new Typeface(StringDecoder.LookupString(848286799)), ValueFontSize, Brushes.Black);
             if (maxValueTextWidth < text.Width)
                 maxValueTextWidth = text.Width;
         }
-        // ExtraWidth is subtracted here even though PlotAreaWidth already removes it once.
-        barAreaWidth = PlotAreaWidth() - ExtraWidth - BarOffset * 2.0 - maxValueTextWidth - ValueGap;
+        barAreaWidth = PlotAreaWidth() - BarOffset * 2.0 - maxValueTextWidth - ValueGap;
         for (int index = 0; index < series.Count; index++)
             DrawBar(index, series[index]);
     }

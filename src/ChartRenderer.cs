@@ -274,6 +274,7 @@ public sealed class ChartRenderer
     private void drawAllBars() { 
         
         this.DataMaxValue = this.Data.GetMaxValue();
+        this.DataMaxValueTextWidth = 0;
 
         for (int i = 0; i < this.Data.Count; i++)
         {
@@ -285,7 +286,7 @@ public sealed class ChartRenderer
                 ValueFontSize,
                 Brushes.Black);
 
-            // DataMaxValueTextWidth only ever grows here, across both value columns.
+            // Within one call DataMaxValueTextWidth only grows, across both value columns.
             if (this.DataMaxValueTextWidth < ftA.Width)
             {                    
                 this.DataMaxValueTextWidth = ftA.Width ;
@@ -306,9 +307,9 @@ public sealed class ChartRenderer
         }
         
         // Half of the bar area, minus padding, value text and gaps on each side, is the longest
-        // bar length. With the defaults, ExtraWidth 0 and a widest value of 30, this is (352.5 -
-        // 60 - 60 - 20) / 2 = 106.25.
-        this.BarHorzScale = (this.calculateBarAreaWidth() - ExtraWidth - 
+        // bar length. With the defaults and a widest value of 30, this is (352.5 - 60 - 60 - 20)
+        // / 2 = 106.25, whatever ExtraWidth is.
+        this.BarHorzScale = (this.calculateBarAreaWidth() -
                              ColumnPadding * 2 - this.DataMaxValueTextWidth * 2 - BarLabelGap * 2) / 2;
 
         for (int i = 0; i < this.Data.Count; ++i)

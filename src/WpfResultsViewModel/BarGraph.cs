@@ -234,6 +234,7 @@ namespace WpfResultsViewModel
         }
         private void DrawRaws()
         {
+            valueMaxWidth = 0;
             for (int index = 0; index < data.Count; index++)
             {
                 // The first pass finds the widest value label, so the longest bar still leaves
@@ -245,8 +246,6 @@ namespace WpfResultsViewModel
                     valueMaxWidth = text.Width;
                 }
             }
-            // valueMaxWidth is never reset, so a larger label from an earlier Generate call keeps
-            // shrinking the bars.
             maxBarWidth = GetDataLength() - axisXadditionalWidth - dataLeftRightOffcet * 2 - valueMaxWidth - dataValueOffcet;
             for (int index = 0; index < data.Count; index++)
             {

@@ -302,6 +302,12 @@ namespace WpfResultsViewModel
         private void DrawRaws()
         {
             maxValue = data.GetMax();
+            // An all-zero chart is sized against 1, so its bars have zero length instead of none.
+            if (maxValue == 0)
+            {
+                maxValue = 1;
+            }
+            valueMaxWidth = 0;
             for (int i = 0; i < data.Count; i++)
             {
                 FormattedText rowText = new FormattedText(data[i].valueIn.ToString(), CultureInfo.InvariantCulture, FlowDirection.LeftToRight, new Typeface("Calibri"), dataValueFontSize, Brushes.Black);
