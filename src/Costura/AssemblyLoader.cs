@@ -92,8 +92,8 @@ namespace Costura
                 // resource lookup.
                 nullCache.Add(assemblyName, true);
 
-                // Only requests whose flags equal Retargetable fall back to Assembly.Load.
-                if (assemblyName2.Flags == AssemblyNameFlags.Retargetable)
+                // Only requests whose flags include Retargetable fall back to Assembly.Load.
+                if ((assemblyName2.Flags & AssemblyNameFlags.Retargetable) != 0)
                 {
                     assembly = Assembly.Load(assemblyName2);
                 }
