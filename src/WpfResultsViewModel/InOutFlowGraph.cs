@@ -302,7 +302,7 @@ namespace WpfResultsViewModel
         private void DrawRaws()
         {
             maxValue = data.GetMax();
-            // An all-zero chart is sized against 1, so its bars have zero length instead of none.
+            // An all-zero chart is sized against 1, so its bars get zero length rather than NaN.
             if (maxValue == 0)
             {
                 maxValue = 1;
