@@ -13,8 +13,7 @@ public static class GradientBrushes
         grArray.Add(new GradientStop(System.Windows.Media.Color.FromArgb(0xFF, 0xCE, 0x3B, 0x37), 0));
         grArray.Add(new GradientStop(System.Windows.Media.Color.FromArgb(0xFF, 0x9C, 0x2D, 0x2A), 1));
 
-        LinearGradientBrush gray = new LinearGradientBrush(grArray, 0);
-        return gray;
+        return new LinearGradientBrush(grArray, 0);
     }
 
     /// <summary>
@@ -27,8 +26,7 @@ public static class GradientBrushes
         grArray.Add(new GradientStop(System.Windows.Media.Color.FromArgb(0xFF, 0x9C, 0x2D, 0x2A), 0));
         grArray.Add(new GradientStop(System.Windows.Media.Color.FromArgb(0xFF, 0xCE, 0x3B, 0x37), 1));
 
-        LinearGradientBrush gray = new LinearGradientBrush(grArray, 0);
-        return gray;
+        return new LinearGradientBrush(grArray, 0);
     }
 
     public static LinearGradientBrush GreenGradient()
@@ -37,8 +35,7 @@ public static class GradientBrushes
         grArray.Add(new GradientStop(System.Windows.Media.Color.FromArgb(0xFF, 0x9C, 0xC7, 0x46), 0));
         grArray.Add(new GradientStop(System.Windows.Media.Color.FromArgb(0xFF, 0x76, 0x95, 0x35), 1));
 
-        LinearGradientBrush gray = new LinearGradientBrush(grArray, 0);
-        return gray;
+        return new LinearGradientBrush(grArray, 0);
     }
 
     /// <summary>
@@ -51,8 +48,7 @@ public static class GradientBrushes
         grArray.Add(new GradientStop(System.Windows.Media.Color.FromArgb(0xFF, 0x76, 0x95, 0x35), 0));
         grArray.Add(new GradientStop(System.Windows.Media.Color.FromArgb(0xFF, 0x9C, 0xC7, 0x46), 1));
 
-        LinearGradientBrush gray = new LinearGradientBrush(grArray, 0);
-        return gray;
+        return new LinearGradientBrush(grArray, 0);
     }
 
     public static LinearGradientBrush BlueGradient()
@@ -61,8 +57,7 @@ public static class GradientBrushes
         grArray.Add(new GradientStop(System.Windows.Media.Color.FromArgb(0xFF, 0x55, 0x8E, 0xD5), 0));
         grArray.Add(new GradientStop(System.Windows.Media.Color.FromArgb(0xFF, 0x25, 0x40, 0x61), 1));
 
-        LinearGradientBrush gray = new LinearGradientBrush(grArray, 0);
-        return gray;
+        return new LinearGradientBrush(grArray, 0);
     }
 
     /// <summary>
@@ -75,8 +70,7 @@ public static class GradientBrushes
         grArray.Add(new GradientStop(System.Windows.Media.Color.FromArgb(0xFF, 0x25, 0x40, 0x61), 0));
         grArray.Add(new GradientStop(System.Windows.Media.Color.FromArgb(0xFF, 0x55, 0x8E, 0xD5), 1));
 
-        LinearGradientBrush gray = new LinearGradientBrush(grArray, 0);
-        return gray;
+        return new LinearGradientBrush(grArray, 0);
     }
 
     /// <summary>
@@ -89,8 +83,7 @@ public static class GradientBrushes
         grArray.Add(new GradientStop(System.Windows.Media.Color.FromArgb(0xFF, 0xFF, 0x8F, 0x26), 0));
         grArray.Add(new GradientStop(System.Windows.Media.Color.FromArgb(0xFF, 0xCB, 0x6C, 0x1D), 1));
 
-        LinearGradientBrush gray = new LinearGradientBrush(grArray, 0);
-        return gray;
+        return new LinearGradientBrush(grArray, 0);
     }
 
     /// <summary>
@@ -103,8 +96,7 @@ public static class GradientBrushes
         grArray.Add(new GradientStop(System.Windows.Media.Color.FromArgb(0xFF, 0xCB, 0x6C, 0x1D), 0));
         grArray.Add(new GradientStop(System.Windows.Media.Color.FromArgb(0xFF, 0xFF, 0x8F, 0x26), 1));
 
-        LinearGradientBrush gray = new LinearGradientBrush(grArray, 0);
-        return gray;
+        return new LinearGradientBrush(grArray, 0);
     }
 
     public static LinearGradientBrush PurpleGradient()
@@ -113,8 +105,7 @@ public static class GradientBrushes
         grArray.Add(new GradientStop(System.Windows.Media.Color.FromArgb(0xFF, 0x84, 0x62, 0xAE), 0));
         grArray.Add(new GradientStop(System.Windows.Media.Color.FromArgb(0xFF, 0x5E, 0x42, 0x80), 1));
 
-        LinearGradientBrush gray = new LinearGradientBrush(grArray, 0);
-        return gray;
+        return new LinearGradientBrush(grArray, 0);
     }
 
     /// <summary>
@@ -127,7 +118,6 @@ public static class GradientBrushes
         grArray.Add(new GradientStop(System.Windows.Media.Color.FromArgb(0xFF, 0x5E, 0x42, 0x80), 0));
         grArray.Add(new GradientStop(System.Windows.Media.Color.FromArgb(0xFF, 0x84, 0x62, 0xAE), 1));
 
-        LinearGradientBrush gray = new LinearGradientBrush(grArray, 0);
-        return gray;
+        return new LinearGradientBrush(grArray, 0);
     }
 }
