@@ -8,10 +8,10 @@ public sealed partial class Bar
     /// </summary>
     public Bar.BarStyle Kind;
 
-    public Bar(string naziv, double vrijednost, Bar.BarStyle stupacBoja)
+    public Bar(string label, double value, Bar.BarStyle kind)
     {
-        this.Label = naziv;
-        this.Value = vrijednost;
-        this.Kind = stupacBoja;
+        this.Label = label;
+        this.Value = value;
+        this.Kind = kind;
     }
 }

@@ -15,10 +15,10 @@ public sealed class BarSeries : System.Collections.Generic.List<Bar>
     public double GetMaxValue()
     {
         double num = 0.0;
-        foreach (Bar tocka in this)
+        foreach (Bar bar in this)
         {
-            if (num < tocka.Value)
-                num = tocka.Value;
+            if (num < bar.Value)
+                num = bar.Value;
         }
         return num;
     }
@@ -26,9 +26,9 @@ public sealed class BarSeries : System.Collections.Generic.List<Bar>
     /// <summary>
     /// Rounds every value in place, so the stored values themselves change.
     /// </summary>
-    public void RoundValues(int decimala)
+    public void RoundValues(int decimals)
     {
-        foreach (Bar tocka in this)
-            tocka.Value = Math.Round(tocka.Value, decimala);
+        foreach (Bar bar in this)
+            bar.Value = Math.Round(bar.Value, decimals);
     }
 }

@@ -16,10 +16,10 @@ public sealed class PointSeries : List<DataPoint>
     public double GetMaxValue()
     {
         double num = 0.0;
-        foreach (DataPoint slogovanje in this)
+        foreach (DataPoint point in this)
         {
-            if (num < System.Math.Max(slogovanje.FirstValue, slogovanje.SecondValue))
-                num = System.Math.Max(slogovanje.FirstValue, slogovanje.SecondValue);
+            if (num < System.Math.Max(point.FirstValue, point.SecondValue))
+                num = System.Math.Max(point.FirstValue, point.SecondValue);
         }
         return num;
     }
@@ -27,12 +27,12 @@ public sealed class PointSeries : List<DataPoint>
     /// <summary>
     /// Rounds both values of every point in place.
     /// </summary>
-    public void RoundValues(int decimala)
+    public void RoundValues(int decimals)
     {
-        foreach (DataPoint slogovanje in this)
+        foreach (DataPoint point in this)
         {
-            slogovanje.FirstValue = System.Math.Round(slogovanje.FirstValue, decimala);
-            slogovanje.SecondValue = System.Math.Round(slogovanje.SecondValue, decimala);
+            point.FirstValue = System.Math.Round(point.FirstValue, decimals);
+            point.SecondValue = System.Math.Round(point.SecondValue, decimals);
         }
     }
 }
