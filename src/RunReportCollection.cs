@@ -232,10 +232,10 @@ public sealed class RunReportCollection : List<RunResults>
                             var subrow = new WpfResultsViewModel.WeakPointsTableRow(row.Name, 
                                                                                     allProstoi == 0 ? 0 : row.Values[2] / allProstoi * 100,
                                                                                     allProstoi == 0 ? 0 : row.Values[0] / allProstoi * 100,
-                                                                                    EmptyHolder.GetMinutesByDouble(row.Values[0]),
-                                                                                    EmptyHolder.GetMinutesByDouble(row.Values[0] + row.Values[2]),
-                                                                                    row.Values[1] == 0 ? "н/д" : EmptyHolder.GetMinutesByDouble(row.Values[0] / row.Values[1]),
-                                                                                    row2 != null ? EmptyHolder.GetMinutesByDouble(row2.Values[0]) : "н/д")
+                                                                                    TimeFormat.GetMinutesByDouble(row.Values[0]),
+                                                                                    TimeFormat.GetMinutesByDouble(row.Values[0] + row.Values[2]),
+                                                                                    row.Values[1] == 0 ? "н/д" : TimeFormat.GetMinutesByDouble(row.Values[0] / row.Values[1]),
+                                                                                    row2 != null ? TimeFormat.GetMinutesByDouble(row2.Values[0]) : "н/д")
                             {
                                 Tag = row,
                                 Tag2 = row2
@@ -266,9 +266,9 @@ public sealed class RunReportCollection : List<RunResults>
                                             var subrow3 = new WpfResultsViewModel.WeakPointsTableRow(row3.Name,
                                                                                     subProstoi == 0 ? 0 : row3.Values[2] / subProstoi * 100,
                                                                                     subProstoi == 0 ? 0 : row3.Values[0] / subProstoi * 100,
-                                                                                    EmptyHolder.GetMinutesByDouble(row3.Values[0]),
-                                                                                    EmptyHolder.GetMinutesByDouble(row3.Values[0] + row3.Values[2]),
-                                                                                    row3.Values[1] == 0 ? "н/д" : EmptyHolder.GetMinutesByDouble(row3.Values[0] / row3.Values[1]),
+                                                                                    TimeFormat.GetMinutesByDouble(row3.Values[0]),
+                                                                                    TimeFormat.GetMinutesByDouble(row3.Values[0] + row3.Values[2]),
+                                                                                    row3.Values[1] == 0 ? "н/д" : TimeFormat.GetMinutesByDouble(row3.Values[0] / row3.Values[1]),
                                                                                     string.Empty)
                                             {
                                                 Tag = row3
@@ -306,8 +306,8 @@ public sealed class RunReportCollection : List<RunResults>
                         var subrow = new WpfResultsViewModel.WeakPointsTableRow(row.Name,
                                                                                 allProstoi == 0 ? 0 : row.Values[0] / allProstoi * 100,
                                                                                 "",
-                                                                                EmptyHolder.GetMinutesByDouble(row.Values[0]),
-                                                                               row.Values[1] == 0 ? "н/д" : EmptyHolder.GetMinutesByDouble(row.Values[0] / row.Values[1]))
+                                                                                TimeFormat.GetMinutesByDouble(row.Values[0]),
+                                                                               row.Values[1] == 0 ? "н/д" : TimeFormat.GetMinutesByDouble(row.Values[0] / row.Values[1]))
                         {
                             count = Math.Round(row.Values[1], 1).ToString(),
                             Tag = row
@@ -334,8 +334,8 @@ public sealed class RunReportCollection : List<RunResults>
                                         var subrow3 = new WpfResultsViewModel.WeakPointsTableRow(row3.Name,
                                                                                 subProstoi == 0 ? 0 : row3.Values[0] / subProstoi * 100,
                                                                                 "",
-                                                                                EmptyHolder.GetMinutesByDouble(row3.Values[0]),
-                                                                                row3.Values[1] == 0 ? "н/д" : EmptyHolder.GetMinutesByDouble(row3.Values[0] / row3.Values[1]))
+                                                                                TimeFormat.GetMinutesByDouble(row3.Values[0]),
+                                                                                row3.Values[1] == 0 ? "н/д" : TimeFormat.GetMinutesByDouble(row3.Values[0] / row3.Values[1]))
                                         {
                                             Tag = row3
                                         };
@@ -385,8 +385,8 @@ public sealed class RunReportCollection : List<RunResults>
                         var subrow = new WpfResultsViewModel.ExtendWeakPointsTableRow(subNameCurrent, row.Name,
                                                                                 allProstoi == 0 ? 0 : row.Values[0] / allProstoi * 100,
                                                                                 0, "",
-                                                                                EmptyHolder.GetMinutesByDouble(row.Values[0]),
-                                                                               row.Values[1] == 0 ? "н/д" : EmptyHolder.GetMinutesByDouble(row.Values[0] / row.Values[1]))
+                                                                                TimeFormat.GetMinutesByDouble(row.Values[0]),
+                                                                               row.Values[1] == 0 ? "н/д" : TimeFormat.GetMinutesByDouble(row.Values[0] / row.Values[1]))
                         {
                             count = Math.Round(row.Values[1], 1).ToString(),
                             Tag = row
@@ -419,11 +419,11 @@ public sealed class RunReportCollection : List<RunResults>
                     if(t2 + t1 + t3 != 0)
                     {
                         var subrow = new WpfResultsViewModel.ResourceLoadTableRow(row.Name, t1, t2, t3,
-                                                                                EmptyHolder.GetMinutesByDouble(row.Values[2]),
-                                                                                EmptyHolder.GetMinutesByDouble(row.Values[3]),
-                                                                                EmptyHolder.GetMinutesByDouble(row.Values[1]),
-                                                                                EmptyHolder.GetMinutesByDouble(row.Values[0]),
-                                                                                row2 != null ? EmptyHolder.GetMinutesByDouble(row2.Values[0] + row2.Values[2]) : "н/д")
+                                                                                TimeFormat.GetMinutesByDouble(row.Values[2]),
+                                                                                TimeFormat.GetMinutesByDouble(row.Values[3]),
+                                                                                TimeFormat.GetMinutesByDouble(row.Values[1]),
+                                                                                TimeFormat.GetMinutesByDouble(row.Values[0]),
+                                                                                row2 != null ? TimeFormat.GetMinutesByDouble(row2.Values[0] + row2.Values[2]) : "н/д")
                         {
                             Tag = row,
                             Tag2 = row2
@@ -565,9 +565,9 @@ public sealed class RunReportCollection : List<RunResults>
                     var result = new WpfResultsViewModel.LocoLoadTableRow(row.Name,
                                                                     row.Values[1] / (24 * 60) * 100, row.Values[2] / (24 * 60) * 100,
                                                                     0,
-                                                                    EmptyHolder.GetMinutesByDouble(row.Values[1]),
-                                                                    EmptyHolder.GetMinutesByDouble(row.Values[2]),
-                                                                    EmptyHolder.GetMinutesByDouble(row.Values[3]),
+                                                                    TimeFormat.GetMinutesByDouble(row.Values[1]),
+                                                                    TimeFormat.GetMinutesByDouble(row.Values[2]),
+                                                                    TimeFormat.GetMinutesByDouble(row.Values[3]),
                                                                     Math.Round(row.Values[4], 1).ToString())
                     {
                         Tag = row
@@ -593,8 +593,8 @@ public sealed class RunReportCollection : List<RunResults>
                                             allSumResRes == 0 ? 0 : row2.Values[0] / allSumResRes * 100,
                                             allSumResRes == 0 ? 0 : row2.Values[1] / allSumResRes * 100,
                                             0,
-                                            EmptyHolder.GetMinutesByDouble(row2.Values[0]),
-                                            EmptyHolder.GetMinutesByDouble(row2.Values[1]))
+                                            TimeFormat.GetMinutesByDouble(row2.Values[0]),
+                                            TimeFormat.GetMinutesByDouble(row2.Values[1]))
                                 {
                                     Tag = row2
                                 };

@@ -1,9 +1,9 @@
 using System;
 using System.Windows.Input;
 
-internal sealed class EmptyHolder
+internal sealed class TimeFormat
 {
-    public EmptyHolder()
+    public TimeFormat()
     {
     }
 

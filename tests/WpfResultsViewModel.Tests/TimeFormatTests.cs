@@ -13,7 +13,7 @@ namespace WpfResultsViewModel.Tests
         [InlineData(125.7, "2" + Gap + ":" + Gap + "05")]
         public void RunTablesShowMinutesAsHoursAndMinutes(double minutes, string expected)
         {
-            Assert.Equal(expected, EmptyHolder.GetMinutesByDouble(minutes));
+            Assert.Equal(expected, TimeFormat.GetMinutesByDouble(minutes));
         }
     }
 }
