@@ -41,26 +41,26 @@ public sealed class RunReportCollection : List<RunResults>
     {
         foreach (IstraReportGenerator.RunReport reportRun in igs.reports)
         {
-            RunResults squad = new RunResults();
-            squad.SetLabel(reportRun.FileName);
-            squad.isBadRun = reportRun.isBadRun;
-            squad.rundomStartValue = reportRun.RundomNumberGeneratorFirstNumber;
+            RunResults runResults = new RunResults();
+            runResults.SetLabel(reportRun.FileName);
+            runResults.isBadRun = reportRun.isBadRun;
+            runResults.rundomStartValue = reportRun.RundomNumberGeneratorFirstNumber;
             // Count is read before Add at the end of the loop, so runNumber is the zero-based
             // position of this run: 0 for the base run, then 1, 2, and so on.
-            squad.runNumber = Count;
-            squad.SetBadCount(reportRun.BadTrainsCount);
+            runResults.runNumber = Count;
+            runResults.SetBadCount(reportRun.BadTrainsCount);
             // Station delay is stored in minutes and shown in hours; for example 135 minutes
             // becomes 2.25.
-            squad.SetBadRate(Math.Round(reportRun.VagonDelayForStation / 60, 2));
+            runResults.SetBadRate(Math.Round(reportRun.VagonDelayForStation / 60, 2));
             // Reference comparison: only the first run in the list hides the extra comparison
             // buttons.
             if (igs.reports[0] == reportRun)
             {
-                squad.additionalButtonsVisibility = Visibility.Collapsed;
+                runResults.additionalButtonsVisibility = Visibility.Collapsed;
             }
             else
             {
-                squad.additionalButtonsVisibility = Visibility.Visible;
+                runResults.additionalButtonsVisibility = Visibility.Visible;
             }
             /// Поезда
             IstraReportGenerator.Report trainReport = reportRun.reports.GetByName("MainData");
@@ -70,7 +70,7 @@ public sealed class RunReportCollection : List<RunResults>
             {
                 for (int i = 0; i < 6; i++)
                 {
-                    squad.arrivalDepartureTable.Add(new WpfResultsViewModel.ArrDepTableRow(trainReport[i].Name,
+                    runResults.arrivalDepartureTable.Add(new WpfResultsViewModel.ArrDepTableRow(trainReport[i].Name,
                                                             Math.Round(trainReport[i].Values[0], 1)));
                 }
             }
@@ -82,7 +82,7 @@ public sealed class RunReportCollection : List<RunResults>
             {
                 for (int i = 0; i < 4; i++)
                 {
-                        squad.formingDecapsulationTable.Add(new WpfResultsViewModel.ArrDepTableRow(trainReport2[i].Name,
+                        runResults.formingDecapsulationTable.Add(new WpfResultsViewModel.ArrDepTableRow(trainReport2[i].Name,
                                                                 Math.Round(trainReport2[i].Values[0], 1)));
                 }
             }
@@ -92,7 +92,7 @@ public sealed class RunReportCollection : List<RunResults>
             {
                 for (int i = 4; i < 6; i++)
                 {
-                    squad.loadingUnloadingTable.Add(new WpfResultsViewModel.ArrDepTableRow(trainReport3[i].Name,
+                    runResults.loadingUnloadingTable.Add(new WpfResultsViewModel.ArrDepTableRow(trainReport3[i].Name,
                                                             Math.Round(trainReport3[i].Values[0], 1)));
                 }
             }
@@ -153,14 +153,14 @@ public sealed class RunReportCollection : List<RunResults>
                         additionalDataVisibility = true;
                         // Column order differs from the report: values 2 and 1 come first, then 4
                         // and 3, then value 5 converted to hours.
-                        squad.additionalDataTable.Add(new WpfResultsViewModel.AdditionalTableRow(row.Name,
+                        runResults.additionalDataTable.Add(new WpfResultsViewModel.AdditionalTableRow(row.Name,
                                                             Math.Round(row.Values[2], 2), Math.Round(row.Values[1], 2),
                                                             Math.Round(row.Values[4], 2), Math.Round(row.Values[3], 2),
                                                             Math.Round(row.Values[5] / 60, 2)));
                     }
                 }
             }
-            squad.additionalTableVisibility = additionalDataVisibility ? Visibility.Visible : Visibility.Collapsed;
+            runResults.additionalTableVisibility = additionalDataVisibility ? Visibility.Visible : Visibility.Collapsed;
 
             IstraReportGenerator.Report trainDepReport = reportRun.reports.GetByName("TransTotalCountGroup");
             if (trainDepReport != null)
@@ -169,11 +169,11 @@ public sealed class RunReportCollection : List<RunResults>
                 {
                     if (row.Group == "Поступило")
                     {
-                        squad.arrivalTable.Add(new WpfResultsViewModel.ArrDepTableRow(row.Name, Math.Round(row.Values[0], 1)));
+                        runResults.arrivalTable.Add(new WpfResultsViewModel.ArrDepTableRow(row.Name, Math.Round(row.Values[0], 1)));
                     }
                     else if (row.Group == "Отправлено")
                     {
-                        squad.departureTable.Add(new WpfResultsViewModel.ArrDepTableRow(row.Name, Math.Round(row.Values[0], 1)));
+                        runResults.departureTable.Add(new WpfResultsViewModel.ArrDepTableRow(row.Name, Math.Round(row.Values[0], 1)));
                     }
                 }
             }
@@ -185,16 +185,16 @@ public sealed class RunReportCollection : List<RunResults>
                 {
                     if (row.Values[0] > 0)
                     {
-                        squad.removedTable.Add(new WpfResultsViewModel.RemovedTableRow(row.Name, Math.Round(row.Values[0], 1), row.Text != String.Empty ? "Из них объемное окно: " + row.Text : String.Empty));
+                        runResults.removedTable.Add(new WpfResultsViewModel.RemovedTableRow(row.Name, Math.Round(row.Values[0], 1), row.Text != String.Empty ? "Из них объемное окно: " + row.Text : String.Empty));
                     }
                 }
             }
 
             // Hidden only when no row had a positive count; otherwise the visibility is left at
             // whatever default RunResults sets.
-            if (squad.removedTable.Count == 0)
+            if (runResults.removedTable.Count == 0)
             {
-                squad.removedTableVisibility = Visibility.Collapsed;
+                runResults.removedTableVisibility = Visibility.Collapsed;
             }
 
             /// доля подразделения в суммарном простое
@@ -241,7 +241,7 @@ public sealed class RunReportCollection : List<RunResults>
                                 Tag2 = row2
                             };
 
-                            squad.structureWeakPointsTable.Add(subrow);
+                            runResults.structureWeakPointsTable.Add(subrow);
                             /// дополнительные данные
                             if (additionalSubUnitsReport != null)
                             {
@@ -313,7 +313,7 @@ public sealed class RunReportCollection : List<RunResults>
                             Tag = row
                         };
                         
-                        squad.technologyWeakPointsTable.Add(subrow);
+                        runResults.technologyWeakPointsTable.Add(subrow);
 
                         /// дополнительные данные
                         if (additionalSubUnitsReport2 != null)
@@ -392,7 +392,7 @@ public sealed class RunReportCollection : List<RunResults>
                             Tag = row
                         };
 
-                        squad.generalizedSubsystemTechnologyWeakPointsTable.Add(subrow);
+                        runResults.generalizedSubsystemTechnologyWeakPointsTable.Add(subrow);
                     }
                 }
             }
@@ -428,7 +428,7 @@ public sealed class RunReportCollection : List<RunResults>
                             Tag = row,
                             Tag2 = row2
                         };
-                        squad.resourceLoadTable.Add(subrow);
+                        runResults.resourceLoadTable.Add(subrow);
                     }
                 }
             }
@@ -467,15 +467,15 @@ public sealed class RunReportCollection : List<RunResults>
             else
             {
                 // данные для графика простоев станции
-                if (squad.isBadRun)
+                if (runResults.isBadRun)
                 {
-                    reliebilityProstoiData.Add(new Bar("v" + squad.runNumber.ToString(),
+                    reliebilityProstoiData.Add(new Bar("v" + runResults.runNumber.ToString(),
                                                         Math.Round(reportRun.VagonDelayForStation / 60, 2),
                                                         Bar.BarStyle.Gray));
                 }
                 else
                 {
-                    reliebilityProstoiData.Add(new Bar("v" + squad.runNumber.ToString(),
+                    reliebilityProstoiData.Add(new Bar("v" + runResults.runNumber.ToString(),
                                                         Math.Round(reportRun.VagonDelayForStation / 60, 2),
                                                         Bar.BarStyle.Green));
                 }
@@ -538,9 +538,9 @@ public sealed class RunReportCollection : List<RunResults>
                 // This chart is rendered here. The dwell charts wait until max2 is known, so that
                 // every chart of the run shares one scale.
                 ChartRenderer gr = new ChartRenderer();
-                squad.arrDepByParkGraph = new DrawingImage(gr.Render(arrDepByParkData));
+                runResults.arrDepByParkGraph = new DrawingImage(gr.Render(arrDepByParkData));
                 // Frozen so the image can be shared and used off the thread that created it.
-                squad.arrDepByParkGraph.Freeze();
+                runResults.arrDepByParkGraph.Freeze();
             }
 
             #endregion
@@ -572,7 +572,7 @@ public sealed class RunReportCollection : List<RunResults>
                     {
                         Tag = row
                     };
-                    squad.locoLoadTable.Add(result);
+                    runResults.locoLoadTable.Add(result);
                     // Reset for each locomotive row, so every row's detail shares are relative to its
                     // own first matching detail row.
                     double allSumResRes = -1;
@@ -633,22 +633,22 @@ public sealed class RunReportCollection : List<RunResults>
             if (reliebilityProstoiData != null)
             {
                 BarChartDrawingBuilder gr = new BarChartDrawingBuilder();
-                squad.prostoiByStationGraph = new DrawingImage(gr.BuildChart(reliebilityProstoiData, max2));
-                squad.prostoiByStationGraph.Freeze();
+                runResults.prostoiByStationGraph = new DrawingImage(gr.BuildChart(reliebilityProstoiData, max2));
+                runResults.prostoiByStationGraph.Freeze();
             }
 
             if (prostoiByParkData != null)
             {
                 BarChartDrawingBuilder gr = new BarChartDrawingBuilder();
-                squad.prostoiByParkGraph = new DrawingImage(gr.BuildChart(prostoiByParkData, max2));
-                squad.prostoiByParkGraph.Freeze();
+                runResults.prostoiByParkGraph = new DrawingImage(gr.BuildChart(prostoiByParkData, max2));
+                runResults.prostoiByParkGraph.Freeze();
             }
 
             if (prostoiData != null)
             {
                 BarChartDrawingBuilder gr = new BarChartDrawingBuilder();
-                squad.additionalDataGraph = new DrawingImage(gr.BuildChart(prostoiData, max2));
-                squad.additionalDataGraph.Freeze();
+                runResults.additionalDataGraph = new DrawingImage(gr.BuildChart(prostoiData, max2));
+                runResults.additionalDataGraph.Freeze();
             }
             #endregion
 
@@ -665,8 +665,8 @@ public sealed class RunReportCollection : List<RunResults>
                 WpfResultsViewModel.ByHoursTableRow arrRow2 = new WpfResultsViewModel.ByHoursTableRow("Поступило ГРУЗ", new double[24]);
                 WpfResultsViewModel.ByHoursTableRow arrRow3 = new WpfResultsViewModel.ByHoursTableRow("Поступило ПОРОЖН", new double[24]);
 
-                squad.arrDepFormRasformByHoursTable.Add(arrRow2);
-                squad.arrDepFormRasformByHoursTable.Add(arrRow3);
+                runResults.arrDepFormRasformByHoursTable.Add(arrRow2);
+                runResults.arrDepFormRasformByHoursTable.Add(arrRow3);
 
                 // arrRow keeps the last matched target. A row whose Group matches neither name is
                 // added to the previous target. Rows before the first match are skipped.
@@ -698,8 +698,8 @@ public sealed class RunReportCollection : List<RunResults>
                 WpfResultsViewModel.ByHoursTableRow arrRow2 = new WpfResultsViewModel.ByHoursTableRow("Сформировано ГРУЗ", new double[24]);
                 WpfResultsViewModel.ByHoursTableRow arrRow3 = new WpfResultsViewModel.ByHoursTableRow("Сформировано ПОРОЖН", new double[24]);
 
-                squad.arrDepFormRasformByHoursTable.Add(arrRow2);
-                squad.arrDepFormRasformByHoursTable.Add(arrRow3);
+                runResults.arrDepFormRasformByHoursTable.Add(arrRow2);
+                runResults.arrDepFormRasformByHoursTable.Add(arrRow3);
 
                 // Same carry-over rule: "Расформировано" rows go into the second row. Groups that
                 // match nothing join the previous target.
@@ -725,7 +725,7 @@ public sealed class RunReportCollection : List<RunResults>
             }
 
             // Rounding happens only after all rows are summed, so rounding errors don't build up.
-            foreach (var row in squad.arrDepFormRasformByHoursTable)
+            foreach (var row in runResults.arrDepFormRasformByHoursTable)
             {
                 for (int i = 0; i < row.h.Length; i++)
                 {
@@ -744,8 +744,8 @@ public sealed class RunReportCollection : List<RunResults>
                 var gor1 = new WpfResultsViewModel.ByHoursTableRow("Простой, мин.", new double[24]);
                 var gor2 = new WpfResultsViewModel.ByHoursTableRow("Задержано, составы", new double[24]);
 
-                squad.operationDelayHoursTable.Add(gor1);
-                squad.operationDelayHoursTable.Add(gor2);
+                runResults.operationDelayHoursTable.Add(gor1);
+                runResults.operationDelayHoursTable.Add(gor2);
 
                 foreach (var row in operReport)
                 {
@@ -791,7 +791,7 @@ public sealed class RunReportCollection : List<RunResults>
                         }
                         if(cnt > 0)
                         {
-                            squad.vagonCountByHoursTable.Add(row2);
+                            runResults.vagonCountByHoursTable.Add(row2);
                         }
                     }
                 }
@@ -819,7 +819,7 @@ public sealed class RunReportCollection : List<RunResults>
                         var lineConst = new WpfResultsViewModel.FlowsTableRow();
                         // The row is added before its fields are set, which works because it is a
                         // reference that gets filled in afterwards.
-                        squad.flowsTable.Add(lineConst);
+                        runResults.flowsTable.Add(lineConst);
                         lineConst.Tag = row;
 
                         lineConst.name = row.Name;
@@ -835,11 +835,11 @@ public sealed class RunReportCollection : List<RunResults>
 
             // Sorting builds a new list and replaces the property. Anything holding the old list
             // will not see the sorted order.
-            squad.flowsTable = squad.flowsTable.OrderByDescending(x => x.prostoi).ToList();
+            runResults.flowsTable = runResults.flowsTable.OrderByDescending(x => x.prostoi).ToList();
             #endregion
 
             // Add comes last so that runNumber above, taken from Count, matches this run's index.
-            Add(squad);
+            Add(runResults);
         }
     }
 }
