@@ -6,13 +6,13 @@ namespace WpfResultsViewModel
 {
     public sealed partial class DeviceGridStyle : ResourceDictionary
     {
-        void SortOnAlphnume(object dataGrid, DataGridSortingEventArgs e)
+        void DataGridSorting(object sender, DataGridSortingEventArgs e)
         {
-            DataGrid o = (DataGrid)dataGrid;
+            DataGrid grid = (DataGrid)sender;
             // Cast fails unless ItemsSource yields a ListCollectionView, as an IList does.
-            var view = (ListCollectionView)CollectionViewSource.GetDefaultView(o.ItemsSource);
-            var customer = new DeviceGridSorting(e.Column);
-            view.CustomSort = customer;
+            var view = (ListCollectionView)CollectionViewSource.GetDefaultView(grid.ItemsSource);
+            var comparer = new DeviceGridSorting(e.Column);
+            view.CustomSort = comparer;
 
             // Handled stops the DataGrid's built-in sort from replacing the custom comparer.
             e.Handled = true;
