@@ -280,8 +280,6 @@ namespace WpfResultsViewModel
 		private void pdfReportButton_Click(object sender, RoutedEventArgs e)
 		{
 			//Формирование отчётов
-			RunResults currentRun = _runInfo();
-
 			int currentRunIndex = ReportSelector.SelectedIndex;
 
 			// Selector index N maps to run file N-1, because entry 0 is not backed by a run file
@@ -321,8 +319,6 @@ namespace WpfResultsViewModel
 		private void graphicReportButton_Click(object sender, RoutedEventArgs e)
 		{
 			//Формирование отчётов
-			RunResults currentRun = _runInfo();
-
 			int currentRunIndex = ReportSelector.SelectedIndex;
 
 			FileInfo runFile = new FileInfo(model.ReportDirectory + Properties.Resources.BackSlash + model.ReportGenerator.irw4ReportFiles[currentRunIndex - 1]);
@@ -360,8 +356,6 @@ namespace WpfResultsViewModel
 		private void runReportButton_Click(object sender, RoutedEventArgs e)
 		{
 			//Формирование отчётов
-			RunResults currentRun = _runInfo();
-
 			int currentRunIndex = ReportSelector.SelectedIndex;
 
 			FileInfo runFile = new FileInfo(model.ReportDirectory + Properties.Resources.BackSlash + model.ReportGenerator.irw4ReportFiles[currentRunIndex - 1]);
@@ -1075,7 +1069,7 @@ namespace WpfResultsViewModel
 		{
 			// Progress is a percentage. For example, step 3 of 12 gives 25.0. Since the division
 			// is on doubles, a zero total gives a non-finite value rather than an exception.
-			handlerStatus.SetValue(stepText, (double)stepValue / (double)stepSummValue * 100.0);
+			handlerStatus.SetValue(stepText, (double)stepValue / stepSummValue * 100.0);
 		}
 
 		public void ProgressEnd()
