@@ -172,24 +172,24 @@ namespace WpfResultsViewModel
             // The midpoint of the data area, which is the centre line between incoming and
             // outgoing bars. The two direction arrows each run a quarter of the data length
             // outward from it, below the horizontal axis.
-            double additionalSymbolYpos = axisBodyLeftOffcet + GetDataLength() / 2;
+            double centerLegendX = axisBodyLeftOffcet + GetDataLength() / 2;
             //прибыло
-            line = new LineGeometry(new Point(additionalSymbolYpos, axisBodyDownOffcet + 3 * axisWidth), new Point(additionalSymbolYpos - GetDataLength() / 4, axisBodyDownOffcet + 3 * axisWidth));
+            line = new LineGeometry(new Point(centerLegendX, axisBodyDownOffcet + 3 * axisWidth), new Point(centerLegendX - GetDataLength() / 4, axisBodyDownOffcet + 3 * axisWidth));
             geometry.Children.Add(line);
 
-            line = new LineGeometry(new Point(additionalSymbolYpos - GetDataLength() / 4 + 2 * axisWidth, axisBodyDownOffcet + 3 * axisWidth - axisWidth), new Point(additionalSymbolYpos - GetDataLength() / 4, axisBodyDownOffcet + 3 * axisWidth));
+            line = new LineGeometry(new Point(centerLegendX - GetDataLength() / 4 + 2 * axisWidth, axisBodyDownOffcet + 3 * axisWidth - axisWidth), new Point(centerLegendX - GetDataLength() / 4, axisBodyDownOffcet + 3 * axisWidth));
             geometry.Children.Add(line);
 
-            line = new LineGeometry(new Point(additionalSymbolYpos - GetDataLength() / 4 + 2 * axisWidth, axisBodyDownOffcet + 3 * axisWidth + axisWidth), new Point(additionalSymbolYpos - GetDataLength() / 4, axisBodyDownOffcet + 3 * axisWidth));
+            line = new LineGeometry(new Point(centerLegendX - GetDataLength() / 4 + 2 * axisWidth, axisBodyDownOffcet + 3 * axisWidth + axisWidth), new Point(centerLegendX - GetDataLength() / 4, axisBodyDownOffcet + 3 * axisWidth));
             geometry.Children.Add(line);
             // отправлено
-            line = new LineGeometry(new Point(additionalSymbolYpos, axisBodyDownOffcet + 3 * axisWidth), new Point(additionalSymbolYpos + GetDataLength() / 4, axisBodyDownOffcet + 3 * axisWidth));
+            line = new LineGeometry(new Point(centerLegendX, axisBodyDownOffcet + 3 * axisWidth), new Point(centerLegendX + GetDataLength() / 4, axisBodyDownOffcet + 3 * axisWidth));
             geometry.Children.Add(line);
 
-            line = new LineGeometry(new Point(additionalSymbolYpos + GetDataLength() / 4 - 2 * axisWidth, axisBodyDownOffcet + 3 * axisWidth - axisWidth), new Point(additionalSymbolYpos + GetDataLength() / 4, axisBodyDownOffcet + 3 * axisWidth));
+            line = new LineGeometry(new Point(centerLegendX + GetDataLength() / 4 - 2 * axisWidth, axisBodyDownOffcet + 3 * axisWidth - axisWidth), new Point(centerLegendX + GetDataLength() / 4, axisBodyDownOffcet + 3 * axisWidth));
             geometry.Children.Add(line);
 
-            line = new LineGeometry(new Point(additionalSymbolYpos + GetDataLength() / 4 - 2 * axisWidth, axisBodyDownOffcet + 3 * axisWidth + axisWidth), new Point(additionalSymbolYpos + GetDataLength() / 4, axisBodyDownOffcet + 3 * axisWidth));
+            line = new LineGeometry(new Point(centerLegendX + GetDataLength() / 4 - 2 * axisWidth, axisBodyDownOffcet + 3 * axisWidth + axisWidth), new Point(centerLegendX + GetDataLength() / 4, axisBodyDownOffcet + 3 * axisWidth));
             geometry.Children.Add(line);
 
             axisDrawing = new GeometryDrawing();
@@ -199,13 +199,13 @@ namespace WpfResultsViewModel
 
             geometry = new GeometryGroup();
             stringX = new FormattedText("отправлено", CultureInfo.InvariantCulture, FlowDirection.LeftToRight, new Typeface("Calibri"), axisFontSize, Brushes.Black);
-            geometryX = stringX.BuildGeometry(new Point(additionalSymbolYpos + 20, axisBodyDownOffcet + 3 * axisWidth +axisWidth));
+            geometryX = stringX.BuildGeometry(new Point(centerLegendX + 20, axisBodyDownOffcet + 3 * axisWidth +axisWidth));
             geometry.Children.Add(geometryX);
 
             // RightToLeft anchors this caption's right end 20 units left of the centre, mirroring
             // the caption on the right.
             stringY = new FormattedText("прибыло", CultureInfo.InvariantCulture, FlowDirection.RightToLeft, new Typeface("Calibri"), axisFontSize, Brushes.Black);
-            geometryX = stringY.BuildGeometry(new Point(additionalSymbolYpos - 20, axisBodyDownOffcet + 3 * axisWidth + axisWidth));
+            geometryX = stringY.BuildGeometry(new Point(centerLegendX - 20, axisBodyDownOffcet + 3 * axisWidth + axisWidth));
             geometry.Children.Add(geometryX);
 
             axisDrawing = new GeometryDrawing();
@@ -234,7 +234,7 @@ namespace WpfResultsViewModel
         private void DrawRaw(int index, InOutFlowGraphRow row)
         {
             double rowHeightOffcet = axisYadditionalHeightTop + index * rowHeight;
-            double axisBodyLeftOffcet = rowTextWidth + axisWidth / 2 + GetDataLength() / 2;
+            double centerLineX = rowTextWidth + axisWidth / 2 + GetDataLength() / 2;
             FormattedText rowText = new FormattedText(row.text, CultureInfo.InvariantCulture, FlowDirection.LeftToRight, new Typeface("Calibri"), rowTextFontSize, Brushes.Black);
             // The label may wrap to at most two lines within the text column, leaving about 5
             // units at each side. It is right-aligned against the axis and vertically centred in
@@ -255,13 +255,13 @@ namespace WpfResultsViewModel
             rowText = new FormattedText(row.valueIn.ToString(), CultureInfo.InvariantCulture, FlowDirection.LeftToRight, new Typeface("Calibri"), dataValueFontSize, Brushes.Black);
             // Places the label's right end dataValueOffcet left of the bar's end, so it follows
             // the bar length.
-            geometry = rowText.BuildGeometry(new Point(axisBodyLeftOffcet - rowInBarWidth - dataValueOffcet - rowText.Width, rowHeightOffcet + (rowHeight - rowText.Height) / 2));
+            geometry = rowText.BuildGeometry(new Point(centerLineX - rowInBarWidth - dataValueOffcet - rowText.Width, rowHeightOffcet + (rowHeight - rowText.Height) / 2));
             geometryDrawing = new GeometryDrawing(Brushes.Black, null, geometry);
            result.Children.Add(geometryDrawing);
 
             //значение справа
             rowText = new FormattedText(row.valueOut.ToString(), CultureInfo.InvariantCulture, FlowDirection.LeftToRight, new Typeface("Calibri"), dataValueFontSize, Brushes.Black);
-            geometry = rowText.BuildGeometry(new Point(axisBodyLeftOffcet + rowOutBarWidth + dataValueOffcet, rowHeightOffcet + (rowHeight - rowText.Height) / 2));
+            geometry = rowText.BuildGeometry(new Point(centerLineX + rowOutBarWidth + dataValueOffcet, rowHeightOffcet + (rowHeight - rowText.Height) / 2));
             geometryDrawing = new GeometryDrawing(Brushes.Black, null, geometry);
             result.Children.Add(geometryDrawing);
 
@@ -272,20 +272,20 @@ namespace WpfResultsViewModel
 
             // Bars take the middle three fifths of the row height: with rowHeight 40, the bar
             // starts 8 below the row top and is 24 tall.
-            RectangleGeometry rectShadow = new RectangleGeometry(new Rect(axisBodyLeftOffcet - rowInBarWidth + 2, rowHeightOffcet + dataBarHeightOffcet + 2, rowInBarWidth, 3 * rowHeight / 5));
+            RectangleGeometry rectShadow = new RectangleGeometry(new Rect(centerLineX - rowInBarWidth + 2, rowHeightOffcet + dataBarHeightOffcet + 2, rowInBarWidth, 3 * rowHeight / 5));
             geometryDrawing = new GeometryDrawing(shadow, null, rectShadow);
             shadowGroup.Children.Add(geometryDrawing);
 
-            RectangleGeometry rect = new RectangleGeometry(new Rect(axisBodyLeftOffcet - rowInBarWidth, rowHeightOffcet + dataBarHeightOffcet, rowInBarWidth, 3 * rowHeight / 5));
+            RectangleGeometry rect = new RectangleGeometry(new Rect(centerLineX - rowInBarWidth, rowHeightOffcet + dataBarHeightOffcet, rowInBarWidth, 3 * rowHeight / 5));
             geometryDrawing = new GeometryDrawing(dataBarInBrush, new Pen(dataBarInStroke, 1), rect);
             shadowGroup.Children.Add(geometryDrawing);
 
             //полоска справа
-            rectShadow = new RectangleGeometry(new Rect(axisBodyLeftOffcet + 2, rowHeightOffcet + dataBarHeightOffcet + 2, rowOutBarWidth, 3 * rowHeight / 5));
+            rectShadow = new RectangleGeometry(new Rect(centerLineX + 2, rowHeightOffcet + dataBarHeightOffcet + 2, rowOutBarWidth, 3 * rowHeight / 5));
             geometryDrawing = new GeometryDrawing(shadow, null, rectShadow);
             shadowGroup.Children.Add(geometryDrawing);
 
-            rect = new RectangleGeometry(new Rect(axisBodyLeftOffcet, rowHeightOffcet + dataBarHeightOffcet, rowOutBarWidth, 3 * rowHeight / 5));
+            rect = new RectangleGeometry(new Rect(centerLineX, rowHeightOffcet + dataBarHeightOffcet, rowOutBarWidth, 3 * rowHeight / 5));
             geometryDrawing = new GeometryDrawing(dataBarOutBrush, new Pen(dataBarOutStroke, 1), rect);
             shadowGroup.Children.Add(geometryDrawing);
             result.Children.Add(shadowGroup);
