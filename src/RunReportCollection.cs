@@ -37,9 +37,9 @@ public sealed class RunReportCollection : List<RunResults>
         BuildRunRows(ReportGenerator);
     }
 
-    public void BuildRunRows(IstraReportGenerator.IstraReportGenerator igs)
+    public void BuildRunRows(IstraReportGenerator.IstraReportGenerator generator)
     {
-        foreach (IstraReportGenerator.RunReport reportRun in igs.reports)
+        foreach (IstraReportGenerator.RunReport reportRun in generator.reports)
         {
             RunResults runResults = new RunResults();
             runResults.SetLabel(reportRun.FileName);
@@ -54,7 +54,7 @@ public sealed class RunReportCollection : List<RunResults>
             runResults.SetBadRate(Math.Round(reportRun.VagonDelayForStation / 60, 2));
             // Reference comparison: only the first run in the list hides the extra comparison
             // buttons.
-            if (igs.reports[0] == reportRun)
+            if (generator.reports[0] == reportRun)
             {
                 runResults.additionalButtonsVisibility = Visibility.Collapsed;
             }
@@ -285,16 +285,16 @@ public sealed class RunReportCollection : List<RunResults>
             }
 
             /// доля технологии в суммарном простое
-            IstraReportGenerator.Report restypeReport2 = reportRun.reports.GetByName("TECHOPER");
+            IstraReportGenerator.Report techOperReport = reportRun.reports.GetByName("TECHOPER");
             IstraReportGenerator.Report substructureSpots3 = reportRun.reports.GetByName("SubstructureSpots");
             IstraReportGenerator.Report additionalSubUnitsReport2 = substructureSpots3 != null ? substructureSpots3.GetAdditionalReportByName("groupTECHOPER") : null;
 
-            if (restypeReport2 != null)
+            if (techOperReport != null)
             {
                 // Same first-row-as-total rule as above, here using values 0 only.
                 double allProstoi = -1d;
 
-                foreach (var row in restypeReport2)
+                foreach (var row in techOperReport)
                 {
                     if (row.Values[0] != 0)
                     {
@@ -442,24 +442,24 @@ public sealed class RunReportCollection : List<RunResults>
             reliebilityProstoiData.RightLabel = "Простои, час:мин";
             // Only the base run's chart shows every run, labelled "исх.", v1, v2 and so on. Every
             // other run charts just its own bar.
-            if (igs.reports[0] == reportRun)
+            if (generator.reports[0] == reportRun)
             {
-                for (int i = 0; i < igs.reports.Count; i++)
+                for (int i = 0; i < generator.reports.Count; i++)
                 {
                     string reportName = i == 0 ? "исх." : "v" + i.ToString();
 
                     // For the base run's chart, gray depends on BadTrainsCount of each run. For
                     // the other runs, the colour comes from the isBadRun flag.
-                    if (igs.reports[i].BadTrainsCount > 0)
+                    if (generator.reports[i].BadTrainsCount > 0)
                     {
                         reliebilityProstoiData.Add(new Bar(reportName,
-                                                        Math.Round(igs.reports[i].VagonDelayForStation / 60, 2),
+                                                        Math.Round(generator.reports[i].VagonDelayForStation / 60, 2),
                                                         Bar.BarStyle.Gray));
                     }
                     else
                     {
                         reliebilityProstoiData.Add(new Bar(reportName,
-                                                        Math.Round(igs.reports[i].VagonDelayForStation / 60, 2),
+                                                        Math.Round(generator.reports[i].VagonDelayForStation / 60, 2),
                                                         Bar.BarStyle.Green));
                     }
                 }
@@ -741,11 +741,11 @@ public sealed class RunReportCollection : List<RunResults>
             
             if (operReport != null)
             {
-                var gor1 = new WpfResultsViewModel.ByHoursTableRow("Простой, мин.", new double[24]);
-                var gor2 = new WpfResultsViewModel.ByHoursTableRow("Задержано, составы", new double[24]);
+                var delayRow = new WpfResultsViewModel.ByHoursTableRow("Простой, мин.", new double[24]);
+                var delayedTrainsRow = new WpfResultsViewModel.ByHoursTableRow("Задержано, составы", new double[24]);
 
-                runResults.operationDelayHoursTable.Add(gor1);
-                runResults.operationDelayHoursTable.Add(gor2);
+                runResults.operationDelayHoursTable.Add(delayRow);
+                runResults.operationDelayHoursTable.Add(delayedTrainsRow);
 
                 foreach (var row in operReport)
                 {
@@ -753,17 +753,17 @@ public sealed class RunReportCollection : List<RunResults>
                     // 28 to 51.
                     for (int i = 4; i < 28; i++)
                     {
-                        gor1.h[i - 4] += row.Values[i];
-                        gor2.h[i - 4] += row.Values[i + 24];
+                        delayRow.h[i - 4] += row.Values[i];
+                        delayedTrainsRow.h[i - 4] += row.Values[i + 24];
                     }
                 }
 
-                for (int i = 0; i < gor1.h.Length; i++)
+                for (int i = 0; i < delayRow.h.Length; i++)
                 {
                     // Delay is converted from minutes to hours in place. The label says minutes,
                     // but the shown value is hours.
-                    gor1.h[i] = Math.Round(gor1.h[i] / 60, 1);
-                    gor2.h[i] = Math.Round(gor2.h[i], 2);
+                    delayRow.h[i] = Math.Round(delayRow.h[i] / 60, 1);
+                    delayedTrainsRow.h[i] = Math.Round(delayedTrainsRow.h[i], 2);
                 }
             }
 
@@ -799,36 +799,36 @@ public sealed class RunReportCollection : List<RunResults>
             #endregion
 
             #region Характеристики потоков
-            IstraReportGenerator.Report lineConstReport = reportRun.reports.GetByName("SubstructureSpots");
+            IstraReportGenerator.Report flowsReport = reportRun.reports.GetByName("SubstructureSpots");
 
-            if (lineConstReport != null)
+            if (flowsReport != null)
             {
                 // Here the max covers every row, not just parks or trains, so the red percentage
                 // is relative to the largest dwell in the whole report.
                 double maxProstoi = -1;
-                foreach (var row in lineConstReport)
+                foreach (var row in flowsReport)
                 {
                     if (maxProstoi == -1 || maxProstoi < row.Values[5])
                         maxProstoi = row.Values[5];
                 }
 
-                foreach (var row in lineConstReport)
+                foreach (var row in flowsReport)
                 {
                     if (row.Values[1] + row.Values[3] > 0)
                     {
-                        var lineConst = new WpfResultsViewModel.FlowsTableRow();
+                        var flowRow = new WpfResultsViewModel.FlowsTableRow();
                         // The row is added before its fields are set, which works because it is a
                         // reference that gets filled in afterwards.
-                        runResults.flowsTable.Add(lineConst);
-                        lineConst.Tag = row;
+                        runResults.flowsTable.Add(flowRow);
+                        flowRow.Tag = row;
 
-                        lineConst.name = row.Name;
-                        lineConst.percentRed = maxProstoi == 0 ? 0 : row.Values[5] / maxProstoi * 100;
-                        lineConst.plusVagons = Math.Round(row.Values[1], 1);
-                        lineConst.plusParties = Math.Round(row.Values[2], 1);
-                        lineConst.minusVagons = Math.Round(row.Values[3], 1);
-                        lineConst.minusParties = Math.Round(row.Values[4], 1);
-                        lineConst.prostoi = Math.Round(row.Values[5] / 60, 2);
+                        flowRow.name = row.Name;
+                        flowRow.percentRed = maxProstoi == 0 ? 0 : row.Values[5] / maxProstoi * 100;
+                        flowRow.plusVagons = Math.Round(row.Values[1], 1);
+                        flowRow.plusParties = Math.Round(row.Values[2], 1);
+                        flowRow.minusVagons = Math.Round(row.Values[3], 1);
+                        flowRow.minusParties = Math.Round(row.Values[4], 1);
+                        flowRow.prostoi = Math.Round(row.Values[5] / 60, 2);
                     }
                 }
             }
