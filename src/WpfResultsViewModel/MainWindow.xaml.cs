@@ -264,7 +264,7 @@ namespace WpfResultsViewModel
 		#region Выбор результатов
 		/// <summary>Выбранные результаты.</summary>
 		/// <returns></returns>
-		RunResults _runInfo()
+		RunResults selectedRun()
 		{
 			if (ReportSelector.SelectedItem != null)
 			{
@@ -391,7 +391,7 @@ namespace WpfResultsViewModel
 		{
 			using (new BusyCursorScope(Cursors.Wait))
 			{
-				RunResults run = _runInfo();
+				RunResults run = selectedRun();
 
 				if (run == null) return;
 
@@ -604,7 +604,7 @@ namespace WpfResultsViewModel
 		{
 			ReportsChooser chooser = new ReportsChooser();
 
-			RunResults currentRun = _runInfo();
+			RunResults currentRun = selectedRun();
 
 			if (currentRun == null) return;
 
